@@ -1,0 +1,5 @@
+public enum AIType
+{
+  SHORT,
+  LONG
+}

@@ -1,0 +1,5 @@
+public enum AccelerationMode
+{
+  MANUEL,
+  AUTO
+}

@@ -1,0 +1,7 @@
+public enum CameraMode
+{
+  TOP,
+  HOOD,
+  BACK,
+  SLOWMOTION
+}

@@ -1,0 +1,8 @@
+public enum CameraType
+{
+  PLAYNOW,
+  GARAGE,
+  TIRE,
+  PLATE,
+  PICKER
+}

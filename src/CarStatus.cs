@@ -1,0 +1,7 @@
+public enum CarStatus
+{
+  BLINKING,
+  CRASHED,
+  SMALL_HIT,
+  NORMAL
+}

@@ -1,0 +1,8 @@
+public enum CollisionType
+{
+  LEFT,
+  RIGHT,
+  FRONT,
+  BACK,
+  NONE
+}

@@ -1,0 +1,7 @@
+public enum ControlMode
+{
+  GYRO,
+  STEERING_WHEEL,
+  BUTTONS,
+  JOYSTICK
+}

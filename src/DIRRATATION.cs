@@ -1,0 +1,6 @@
+public enum DirRATATION
+{
+  AnglesX,
+  AnglesY,
+  AnglesZ
+}

@@ -1,0 +1,8 @@
+public enum GameStatus
+{
+  MENU,
+  PAUSED,
+  INGAME,
+  STARTING,
+  GAMEOVER
+}

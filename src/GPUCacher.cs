@@ -1,0 +1,51 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GPUCacher : MonoBehaviour {
+	public RenderTexture _renderTexture;
+	public Camera _camera;
+
+	List<GameObject> _gameObjectQueue = new List<GameObject>();
+	bool _isRoutineActive;
+
+	static GPUCacher _instance;
+
+	public static void cache(GameObject go) {
+		instance._gameObjectQueue.Add(go);
+	}
+
+	IEnumerator cacheRoutine() {
+		_isRoutineActive = true;
+
+		while (_gameObjectQueue.Count > 0) {
+			GameObject go = _gameObjectQueue[0];
+			_gameObjectQueue.RemoveAt(0);
+
+			_camera.transform.position = go.transform.position + new Vector3(Random.Range(0f,100f), 50, 50);
+			_camera.transform.LookAt(go.transform);
+			_camera.Render();
+
+			yield return new WaitForEndOfFrame();
+		}
+		
+		_isRoutineActive = false;
+	}
+
+	void Update() {
+		if (!_isRoutineActive && _gameObjectQueue.Count > 0) {
+			StartCoroutine(cacheRoutine());
+		}
+
+	}
+
+	public static GPUCacher instance {
+		get {
+			if (_instance == null)
+				_instance = FindObjectOfType<GPUCacher>();
+			
+			return _instance;
+		}
+	}
+}

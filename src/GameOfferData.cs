@@ -1,0 +1,17 @@
+using System;
+
+[Serializable]
+public class GameOfferData
+{
+	public string url;
+
+	public string icon;
+
+	public string name;
+
+	public int coins;
+
+	public GameOfferData()
+	{
+	}
+}

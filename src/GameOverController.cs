@@ -1,0 +1,357 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GameOverController : MonoBehaviour
+{
+	private static GameOverController _instance;
+
+	public GameObject container;
+
+	public GameObject[] pointGameObjects;
+
+	public GameObject wrongLaneRowGO;
+
+	public Text[] coinLabels;
+
+	public Text scorePointsLabel;
+
+	public Text distancePointsLabel;
+
+	public Text nearpassPointsLabel;
+
+	public Text highspeedPointsLabel;
+
+	public Text wronglanePointsLabel;
+
+	public Text scoreCoinsLabel;
+
+	public Text distanceCoinsLabel;
+
+	public Text nearpassCoinsLabel;
+
+	public Text highspeedCoinsLabel;
+
+	public Text wronglaneCoinsLabel;
+
+	public Text totalCoinsLabel;
+
+	public Text newHighScore;
+
+	private int wronglaneCoins;
+
+	public int totalCoins;
+
+	private int nearpassCoins;
+
+	private int highspeedCoins;
+
+	private int distanceCoins;
+
+	private float coinAnimationStartTime;
+
+	private float coinAnimationEndTime;
+
+	private int scoreCoins;
+
+	private static int overtimes;
+
+	private GameObject FRate;
+
+	private int NowRateIdx;
+
+	public static GameOverController instance
+	{
+		get
+		{
+			if (GameOverController._instance == null)
+			{
+				GameOverController._instance = UnityEngine.Object.FindObjectOfType<GameOverController>();
+			}
+			return GameOverController._instance;
+		}
+	}
+
+	public static bool isOpen
+	{
+		get
+		{
+			return GameOverController.instance.container.activeSelf;
+		}
+	}
+
+	public GameOverController()
+	{
+	}
+
+	private void displayScreen()
+	{
+		if (ApplicationController.laneType == LaneType.ONE_WAY)
+		{
+			this.wrongLaneRowGO.SetActive(false);
+		}
+		else
+		{
+			this.wrongLaneRowGO.SetActive(true);
+		}
+		base.gameObject.SetActive(true);
+		this.prepareValues();
+		this.coinAnimationStartTime = UnityEngine.Time.time;
+		this.coinAnimationEndTime = UnityEngine.Time.time + 1.3f;
+		this.container.SetActive(true);
+		this.container.transform.Find("Buttons/double").gameObject.SetActive(true);
+		DataController.instance.highscoreForMaxDistance = GameController.getFinalDistance();
+		DataController.instance.addCoins(this.totalCoins);
+		SoundController.instance.playFromPool(AudioType.COIN_COUNTING);
+		this.newHighScore.enabled = false;
+		bool flag = false;
+		if (OnlineSettings.instance != null)
+		{
+			if (ApplicationController.gameType == GameType.INFINITE)
+			{
+				if (ApplicationController.laneType == LaneType.ONE_WAY)
+				{
+					if (DataController.instance.highscoreForOneWay < (int)GameController.getFinalScore())
+					{
+						DataController.instance.highscoreForOneWay = (int)GameController.getFinalScore();
+						flag = true;
+					}
+				}
+				else if (DataController.instance.highscoreForTwoWay < (int)GameController.getFinalScore())
+				{
+					DataController.instance.highscoreForTwoWay = (int)GameController.getFinalScore();
+					flag = true;
+				}
+			}
+			else if (ApplicationController.gameType == GameType.TIME_ATTACK && DataController.instance.highscoreForTimeAttack < (int)GameController.getFinalScore())
+			{
+				DataController.instance.highscoreForTimeAttack = (int)GameController.getFinalScore();
+				flag = true;
+			}
+		}
+		this.unlockAchievements();
+		if (flag)
+		{
+			base.StartCoroutine(this.highScoreAnimation());
+		}
+	}
+
+	public void displayGameOverScreen()
+	{
+		this.StartFirstRate();
+	}
+
+	public void hideGameOverScreen()
+	{
+		this.container.SetActive(false);
+	}
+
+	private IEnumerator highScoreAnimation()
+	{
+		yield return new WaitForSeconds(0.5f);
+		SoundController.instance.playFromPool(AudioType.UI_HIGHSCORE);
+		float start = UnityEngine.Time.time;
+		float duration = 0.15f;
+		float end = start + duration;
+		Vector3 startScale = Vector3.one * 4f;
+		Vector3 endScale = Vector3.one;
+		Color startColor = new Color(1f, 0.77f, 0f, 0f);
+		Color endColor = new Color(1f, 0.77f, 0f, 1f);
+		Quaternion startRotation = Quaternion.Euler(0f, 0f, 10f);
+		Quaternion endRotation = Quaternion.Euler(0f, 0f, 0f);
+		this.newHighScore.enabled = true;
+		while (UnityEngine.Time.time < end)
+		{
+			float progress = (UnityEngine.Time.time - start) / duration;
+			this.newHighScore.rectTransform.localScale = Vector3.Lerp(startScale, endScale, progress);
+			this.newHighScore.rectTransform.localRotation = Quaternion.Lerp(startRotation, endRotation, progress);
+			this.newHighScore.color = Color.Lerp(startColor, endColor, progress);
+			yield return new WaitForEndOfFrame();
+		}
+		this.newHighScore.color = endColor;
+		this.newHighScore.rectTransform.localScale = endScale;
+		this.newHighScore.rectTransform.localRotation = endRotation;
+	}
+
+	private void prepareValues()
+	{
+		this.scorePointsLabel.text = GameController.getFinalScore().ToString("N0");
+		object[] distanceArgs = new object[] { GameController.getFinalDistance().ToString("0.0") };
+		this.distancePointsLabel.text = string.Format("{0} KM", distanceArgs);
+		this.nearpassPointsLabel.text = GameController.getFinalNearPass().ToString("0");
+		object[] finalHighSpeed = new object[] { GameController.getFinalHighSpeed(), ScriptLocalization.seconds };
+		this.highspeedPointsLabel.text = string.Format("{0} {1}", finalHighSpeed);
+		object[] finalWrongLane = new object[] { GameController.getFinalWrongLane(), ScriptLocalization.seconds };
+		this.wronglanePointsLabel.text = string.Format("{0} {1}", finalWrongLane);
+		this.scoreCoinsLabel.text = string.Empty;
+		this.distanceCoinsLabel.text = string.Empty;
+		this.nearpassCoinsLabel.text = string.Empty;
+		this.highspeedCoinsLabel.text = string.Empty;
+		this.wronglaneCoinsLabel.text = string.Empty;
+		this.totalCoinsLabel.text = string.Empty;
+		this.scoreCoins = GameController.getFinalScoreCoins();
+		this.distanceCoins = GameController.getFinalDistanceCoins();
+		this.nearpassCoins = GameController.getFinalNearPassCoins();
+		this.highspeedCoins = GameController.getFinalHighSpeedCoins();
+		this.wronglaneCoins = GameController.getFinalWrongLaneCoins();
+		this.totalCoins = this.scoreCoins + this.distanceCoins + this.nearpassCoins + this.highspeedCoins + this.wronglaneCoins;
+	}
+
+	private void Start()
+	{
+		GameOverController._instance = this;
+	}
+
+	private void StartFirstRate()
+	{
+		if (PlayerPrefs.HasKey("RATEFIRST"))
+		{
+			this.displayScreen();
+			return;
+		}
+		this.FRate = UnityEngine.Object.Instantiate(Resources.Load("ui/Rate", typeof(GameObject))) as GameObject;
+		this.FRate.transform.parent = base.transform;
+		this.FRate.transform.localPosition = new Vector3(0f, 0f, 0f);
+		this.FRate.transform.localScale = new Vector3(1f, 1f, 0f);
+		this.FRate.SetActive(true);
+		for (int i = 1; i < 6; i++)
+		{
+			this.FRate.transform.Find(string.Concat("star/star", i.ToString())).gameObject.SetActive(false);
+		}
+		for (int j = 1; j < 6; j++)
+		{
+			GameObject starButton = this.FRate.transform.Find(string.Concat("star/stargray", j.ToString())).gameObject;
+			starButton.GetComponent<Button>().onClick.AddListener(() => this.RateStarBtnOnClick(starButton));
+		}
+		GameObject okButton = this.FRate.transform.Find("OK").gameObject;
+		okButton.GetComponent<Button>().onClick.AddListener(() => this.RateStarBtnOnClick(this.FRate.transform.Find("OK").gameObject));
+	}
+
+	public void RateStarBtnOnClick(GameObject obj)
+	{
+		if (this.FRate == null)
+		{
+			return;
+		}
+		if (obj.name == "OK")
+		{
+			if (this.NowRateIdx > 2)
+			{
+				RiseSdk.Instance.Rate();
+			}
+			this.FRate.SetActive(false);
+			this.displayScreen();
+			PlayerPrefs.SetInt("RATEFIRST", 1);
+			PlayerPrefs.Save();
+			return;
+		}
+		int rating = Convert.ToInt32(obj.name.Substring(obj.name.Length - 1));
+		this.NowRateIdx = rating;
+		for (int i = 1; i < 6; i++)
+		{
+			this.FRate.transform.Find(string.Concat("star/star", i.ToString())).gameObject.SetActive(false);
+		}
+		for (int j = 1; j < rating + 1; j++)
+		{
+			this.FRate.transform.Find(string.Concat("star/star", j.ToString())).gameObject.SetActive(true);
+		}
+	}
+
+	private void unlockAchievements()
+	{
+		if (ApplicationController.gameType == GameType.FREE_RIDE)
+		{
+			return;
+		}
+		if (CarController.instance.maxGasDuration > 20f)
+		{
+			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_GAS_20");
+		}
+		if (CarController.instance.maxGasDuration > 50f)
+		{
+			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_GAS_50");
+		}
+		if (CarController.instance.maxGasDuration > 90f)
+		{
+			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_GAS_90");
+		}
+		if (GameController.getFinalDistance() * 1000f >= 5000f)
+		{
+			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_DISTANCE_5000");
+		}
+		if (GameController.getFinalDistance() * 1000f >= 15000f)
+		{
+			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_DISTANCE_15000");
+		}
+		if (GameController.getFinalDistance() * 1000f >= 20000f)
+		{
+			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_DISTANCE_20000");
+		}
+		if (GameController.getFinalScore() >= 10000f)
+		{
+			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_SCORE_10000");
+		}
+		if (GameController.getFinalScore() >= 50000f)
+		{
+			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_SCORE_50000");
+		}
+		if (GameController.getFinalScore() >= 100000f)
+		{
+			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_SCORE_100000");
+		}
+		if (GameController.maxScoreMultiplier >= 10)
+		{
+			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_MULTIPLIER_10");
+		}
+		if (GameController.maxScoreMultiplier >= 30)
+		{
+			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_MULTIPLIER_30");
+		}
+		if (GameController.maxScoreMultiplier >= 50)
+		{
+			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_MULTIPLIER_50");
+		}
+		if (ApplicationController.gameType == GameType.TIME_ATTACK)
+		{
+			if (GameController.timeAttackTotalDuration >= 120f)
+			{
+				Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_TIME_ATTACK_120");
+			}
+			if (GameController.timeAttackTotalDuration >= 300f)
+			{
+				Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_TIME_ATTACK_300");
+			}
+			if (GameController.timeAttackTotalDuration >= 600f)
+			{
+				Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_TIME_ATTACK_600");
+			}
+		}
+		if (GameController.getFinalNearPass() >= 30)
+		{
+			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_NEAR_PASS_30");
+		}
+		if (GameController.getFinalNearPass() >= 80)
+		{
+			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_NEAR_PASS_80");
+		}
+		if (GameController.getFinalNearPass() >= 150)
+		{
+			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_NEAR_PASS_150");
+		}
+		Achievements.unlockPendingAchievements();
+	}
+
+	private void Update()
+	{
+		if (Time.time > this.coinAnimationStartTime && Time.time < this.coinAnimationEndTime)
+		{
+			this.scoreCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, (float)this.scoreCoins, (Time.time - this.coinAnimationStartTime) / 0.5f).ToString("0"));
+			this.distanceCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, (float)this.distanceCoins, (Time.time - this.coinAnimationStartTime - 0.2f) / 0.5f).ToString("0"));
+			this.nearpassCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, (float)this.nearpassCoins, (Time.time - this.coinAnimationStartTime - 0.4f) / 0.5f).ToString("0"));
+			this.highspeedCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, (float)this.highspeedCoins, (Time.time - this.coinAnimationStartTime - 0.6f) / 0.5f).ToString("0"));
+			this.wronglaneCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, (float)this.wronglaneCoins, (Time.time - this.coinAnimationStartTime - 0.8f) / 0.5f).ToString("0"));
+			this.totalCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, (float)this.totalCoins, (Time.time - this.coinAnimationStartTime) / 0.5f).ToString("0"));
+		}
+	}
+}

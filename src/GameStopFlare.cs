@@ -1,0 +1,14 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class GameStopFlare
+{
+	public Transform container;
+
+	public Transform flare;
+
+	public GameStopFlare()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+public enum GameType
+{
+  ENDLESS,
+  TIME_ATTACK,
+  FREE_RIDE
+}

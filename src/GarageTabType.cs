@@ -1,0 +1,10 @@
+using System;
+
+[Serializable]
+public enum GarageTabType
+{
+  Color,
+  Decal,
+  Upgrades,
+  Tires
+}

@@ -1,0 +1,7 @@
+public enum GoLogLevel
+{
+  None,
+  Info,
+  Warn,
+  Error
+}

@@ -1,0 +1,6 @@
+public enum GoLookAtType
+{
+  None,
+  NextPathNode,
+  TargetTransform
+}

@@ -1,0 +1,5 @@
+public enum GoLoopType
+{
+  RestartFromBeginning,
+  PingPong
+}

@@ -1,0 +1,7 @@
+public enum GoUpdateType
+{
+  Update,
+  LateUpdate,
+  FixedUpdate,
+  TimeScaleIndependentUpdate
+}

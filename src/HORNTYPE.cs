@@ -1,0 +1,6 @@
+public enum HornType
+{
+  SMALL,
+  MEDIUM,
+  BIG
+}

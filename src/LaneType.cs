@@ -1,0 +1,5 @@
+public enum LaneType
+{
+  FOURLANES,
+  TWOLANES
+}

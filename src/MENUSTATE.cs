@@ -1,0 +1,8 @@
+public enum MenuState
+{
+  PLAYNOWSCREEN,
+  CARSELECT,
+  LEVELSELECT,
+  MODESELECT,
+  INGAME
+}

@@ -1,0 +1,6 @@
+public enum MUtil_MeshEditMode
+{
+  vertices,
+  faces,
+  edges
+}

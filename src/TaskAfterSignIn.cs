@@ -1,0 +1,7 @@
+public enum TaskAfterSignIn
+{
+  NONE,
+  DISPLAYQUEST,
+  DISPLAYLEADERBOARDS,
+  DISPLAYACHIEVEMENTS
+}

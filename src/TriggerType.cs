@@ -1,0 +1,5 @@
+public enum TriggerType
+{
+  AI,
+  EXTRA_TIME
+}

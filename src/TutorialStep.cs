@@ -1,0 +1,7 @@
+public enum TutorialStep
+{
+  NONE,
+  CONTROLS,
+  HIGHSPEED,
+  SLOWMOTION
+}

@@ -1,0 +1,6 @@
+public enum UVType
+{
+  uv,
+  uv1,
+  uv2
+}
