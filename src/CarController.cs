@@ -1123,7 +1123,7 @@ public class CarController : MonoBehaviour
 
                 handleSkid();
 
-                if (ApplicationController.gameType == GameType.STORY &&
+                if (ApplicationController.gameType == GameType.ENDLESS &&
                     ApplicationController.laneType == LaneType.TWOLANES)
                 {
                     if (carTransform.position.x < -.5f)

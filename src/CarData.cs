@@ -118,7 +118,7 @@ public class CarData {
 	/// </summary>
 	public int upgradeAccelerationPrice => Mathf.FloorToInt(((price / 10 + accelerationUpgradeLevel * price / 20) / 100f)) * 100 + accelerationUpgradeLevel * 1000 + 1000;
 
-	public int upgradeBrakingPrice => Mathf.FloorToInt(((price / 10 + brakingUpgradeLevel * price / 20) / 100f)) * 100 + accelerationUpgradeLevel * 1000 + 1000;
+	public int upgradeBrakingPrice => Mathf.FloorToInt(((price / 10 + brakingUpgradeLevel * price / 20) / 100f)) * 100 + brakingUpgradeLevel * 1000 + 1000;
 
 	/// <summary>
 	/// Each level adds a fixed step: 3 for acceleration, 7.5 for braking and handling, 7.8 for max
@@ -140,7 +140,7 @@ public class CarData {
 	public float upgradedMaxSpeed => maxSpeed + maxSpeedUpgradeLevel * 260 * 0.03f;
 	public float upgradedMaxSpeed_end => maxSpeed + 4 + maxSpeedMaxUpgrades * 260 * 0.03f;
 
-	public int upgradeHandlingPrice => Mathf.FloorToInt(((price / 10 + handlingUpgradeLevel * price / 20) / 100f)) * 100 + accelerationUpgradeLevel * 1000 + 1000;
+	public int upgradeHandlingPrice => Mathf.FloorToInt(((price / 10 + handlingUpgradeLevel * price / 20) / 100f)) * 100 + handlingUpgradeLevel * 1000 + 1000;
 
-	public int upgradeMaxSpeedPrice => Mathf.FloorToInt(((price / 10 + maxSpeedUpgradeLevel * price / 20) / 100f)) * 100 + accelerationUpgradeLevel * 1000 + 1000;
+	public int upgradeMaxSpeedPrice => Mathf.FloorToInt(((price / 10 + maxSpeedUpgradeLevel * price / 20) / 100f)) * 100 + maxSpeedUpgradeLevel * 1000 + 1000;
 }

@@ -87,7 +87,7 @@ public class GameOverController : MonoBehaviour
 
 	private void displayScreen()
 	{
-		if (ApplicationController.laneType == LaneType.ONE_WAY)
+		if (ApplicationController.laneType == LaneType.FOURLANES)
 		{
 			this.wrongLaneRowGO.SetActive(false);
 		}
@@ -108,9 +108,9 @@ public class GameOverController : MonoBehaviour
 		bool flag = false;
 		if (OnlineSettings.instance != null)
 		{
-			if (ApplicationController.gameType == GameType.INFINITE)
+			if (ApplicationController.gameType == GameType.ENDLESS)
 			{
-				if (ApplicationController.laneType == LaneType.ONE_WAY)
+				if (ApplicationController.laneType == LaneType.FOURLANES)
 				{
 					if (DataController.instance.highscoreForOneWay < (int)GameController.getFinalScore())
 					{

@@ -118,6 +118,14 @@ public class InputController : MonoBehaviour
 	{
 		isGasPressed = false;
 		isBrakePressed = false;
+		foreach (ControlModeMapping mapping in controlModeMappings)
+		{
+			if (mapping.controlMode == controlMode && mapping.accelerationMode == accelerationMode)
+			{
+				currentMapping = mapping;
+				currentMapping.slowMotionFGImage = mapping.slowMotionFGGO.GetComponent<Image>();
+			}
+		}
 		if (controlMode == ControlMode.STEERING_WHEEL)
 		{
 			steeringWheelCameraGO.SetActive(true);
@@ -377,7 +385,7 @@ public class InputController : MonoBehaviour
 				isBrakePressed = false;
 			}
 		}
-		else if (controlMode == ControlMode.TILT)
+		else if (controlMode == ControlMode.GYRO)
 		{
 			steeringAngle = Mathf.Clamp(Input.acceleration.x * sensitivity, -1f, 1f);
 			if (accelerationMode == AccelerationMode.AUTO)
@@ -448,7 +456,7 @@ public class InputController : MonoBehaviour
 			}
 			return;
 		}
-		if (controlMode == ControlMode.TILT)
+		if (controlMode == ControlMode.GYRO)
 		{
 			if (accelerationMode == AccelerationMode.AUTO)
 			{

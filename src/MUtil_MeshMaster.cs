@@ -1,13 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum MUtil_MeshEditMode
-{
-	vertices,
-	edges,
-	faces
-}
-
 [ExecuteInEditMode]
 [AddComponentMenu("Mesh/Mesh Master")]
 public class MUtil_MeshMaster : MonoBehaviour

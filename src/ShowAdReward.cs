@@ -23,6 +23,13 @@ public class ShowAdReward : MonoBehaviour
         _button = GetComponent<Button>();
         _button.interactable = false;
         _rewardCooldownTime = GetRewardCooldownTime();
+        RiseSdkListener.OnRewardAdEvent -= rewardAdEnded;
+        RiseSdkListener.OnRewardAdEvent += rewardAdEnded;
+    }
+
+    void OnDisable()
+    {
+        RiseSdkListener.OnRewardAdEvent -= rewardAdEnded;
     }
 
     void Update()
@@ -67,6 +74,15 @@ public class ShowAdReward : MonoBehaviour
     {
         if (Application.internetReachability != NetworkReachability.NotReachable && canreceived)
         {
+            RiseSdk.Instance.ShowRewardAd(2);
+        }
+    }
+
+    private void rewardAdEnded(bool success, int rewardID)
+    {
+        if (success)
+        {
+            GetTicketreward();
         }
     }
 

@@ -20,7 +20,7 @@ public class RotationFactorNow : MonoBehaviour {
 			if(direct==DirRATATION.AnglesZ){
 				Obj.transform.eulerAngles=new Vector3(Obj.transform.eulerAngles.x,Obj.transform.eulerAngles.y,nowCurve.Evaluate(NowNum/roFactor)*AllFactor);
 			}
-			else if(direct==DirRATATION.Angles){
+			else if(direct==DirRATATION.AnglesX){
 				// The Angles option writes the X angle.
 				Obj.transform.eulerAngles=new Vector3(nowCurve.Evaluate(NowNum/roFactor)*AllFactor,Obj.transform.eulerAngles.y,Obj.transform.eulerAngles.z);
 			}
