@@ -31,7 +31,7 @@ public class PopupController : MonoBehaviour {
 
 	public static void addButton(string label, UnityAction action, PopupButtonColor color) {
 		Button button = instance.buttons[instance.buttonCount++];
-		button.GetComponentsInChildren<Text>()[0].text = label;
+		button.GetComponentsInChildren<Text>(true)[0].text = label;
 		button.GetComponent<Image>().color = color == PopupButtonColor.YELLOW ? instance.yellowColor : instance.grayColor;
 		button.onClick.RemoveAllListeners();
 		button.onClick.AddListener(() => {

@@ -38,6 +38,9 @@ namespace UnityEngine {
 
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 
+		public static Object[] FindObjectsOfType(Type type, bool includeInactive) =>
+			Engine.objects.Where(g => includeInactive ? !g.isAsset : g.activeInHierarchy).SelectMany(g => g.components).Where(type.IsInstanceOfType).ToArray();
+
 		public static Object FindObjectOfType(Type type) =>
 			Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
 
@@ -95,6 +98,8 @@ namespace UnityEngine {
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
 		public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
+
+		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
 			var found = new List<T>();
