@@ -10,8 +10,9 @@
  *   key <KeyCode>                 (held for one frame)
  *   axis <name> <value>
  *
- * Arguments with spaces go in double quotes; a vector is "x,y,z", a Matrix4x4 its translation, an
- * array "a;b", a component or GameObject the path of its object. A member may be a list index.
+ * Arguments with spaces go in double quotes; a vector is "x,y,z", a Matrix4x4 its translation, a
+ * pointer event its drag "dx,dy", an array "a;b", a component or GameObject the path of its object.
+ * A member may be a list index.
  */
 using System;
 using System.Collections;
@@ -150,7 +151,7 @@ public static class Program {
 		if (type.IsPrimitive)
 			return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
 		if (type.IsArray) {
-			var parts = text.Split(';');
+			var parts = text == "" ? new string[0] : text.Split(';');
 			var array = Array.CreateInstance(type.GetElementType(), parts.Length);
 			for (int i = 0; i < parts.Length; i++)
 				array.SetValue(parse(parts[i], type.GetElementType()), i);
@@ -161,6 +162,8 @@ public static class Program {
 		if (typeof(Component).IsAssignableFrom(type))
 			return GameObject.Find(text)?.GetComponent(type) ?? throw new Exception("no " + type.Name + " on " + text);
 		var numbers = new Queue<float>(text.Split(',').Select(n => float.Parse(n, CultureInfo.InvariantCulture)));
+		if (type.IsAssignableFrom(typeof(PointerEventData)))
+			return new PointerEventData { delta = (Vector2)fill(typeof(Vector2), numbers) };
 		if (type == typeof(Matrix4x4))
 			return Matrix4x4.TRS((Vector3)fill(typeof(Vector3), numbers), Quaternion.identity, Vector3.one);
 		if (type.IsValueType)

@@ -458,7 +458,7 @@ public static class Scenes {
 		cacher._renderTexture = new RenderTexture(64, 64, 16);
 		var demo = add<WFX_Demo>("EffectsDemo");
 		demo.ParticleExamples = new[] { wallEffectPrefab };
-		var wall = withRenderer<WFX_Demo_Wall>("Wall", null, plane(20, 10));
+		var wall = withRenderer<WFX_Demo_Wall>("Wall", null, plane(20, 40));
 		wall.demo = demo;
 		wall.gameObject.AddComponent<MeshCollider>().sharedMesh = wall.GetComponent<MeshFilter>().sharedMesh;
 		add<WFX_LightFlicker>("FlickerLight");

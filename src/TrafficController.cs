@@ -14,7 +14,7 @@ public class TrafficController : MonoBehaviour {
 	public float spawnDistance = 60;
 	public float minAISpeed = 30;
 	public float maxAISpeed = 70;
-	public float nearPassDistance = 3.5f;
+	public float nearPassDistance = 4;
 
 	List<AIController> activeAIs = new List<AIController>();
 	HashSet<AIController> aisAhead = new HashSet<AIController>();

@@ -14,7 +14,7 @@ public class AndroidJavaObject {
 		record("new " + className, args);
 	}
 
-	AndroidJavaObject(string className) {
+	protected AndroidJavaObject(string className) {
 		this.className = className;
 	}
 

@@ -332,7 +332,7 @@ namespace UnityEngine {
 				var list = new List<FieldInfo>();
 				for (var t = type; t != null && t != typeof(object); t = t.BaseType)
 					list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-						.Where(f => !f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && serializable(f.FieldType)));
+						.Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.IsDefined(typeof(SerializeField))) && serializable(f.FieldType)));
 				cache[type] = found = list.ToArray();
 			}
 			return found;
@@ -341,7 +341,7 @@ namespace UnityEngine {
 		static bool isList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
 
 		static bool serializableClass(Type t) =>
-			t.IsClass && t.IsSerializable && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && !typeof(Object).IsAssignableFrom(t)
+			t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t) && !typeof(Object).IsAssignableFrom(t)
 			&& !(t.Namespace ?? "").StartsWith("System") && t.GetConstructor(Type.EmptyTypes) != null;
 
 		static bool serializable(Type t) =>
