@@ -17,7 +17,6 @@ namespace UnityEngine {
 		}
 
 		public static Vector2 zero => new Vector2(0, 0);
-		public static Vector2 one => new Vector2(1, 1);
 
 		public float magnitude => (float)Math.Sqrt(x * x + y * y);
 
@@ -55,8 +54,6 @@ namespace UnityEngine {
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
 		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-
-		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
 
@@ -228,8 +225,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public static Matrix4x4 identity => new Matrix4x4();
-
 		public static Matrix4x4 TRS(Vector3 position, Quaternion rotation, Vector3 scale) {
 			var result = new Matrix4x4();
 			Vector3[] axes = { rotation * Vector3.right * scale.x, rotation * Vector3.up * scale.y, rotation * Vector3.forward * scale.z, position };
@@ -276,11 +271,9 @@ namespace UnityEngine {
 		}
 
 		public static Color white => new Color(1, 1, 1);
-		public static Color black => new Color(0, 0, 0);
 		public static Color red => new Color(1, 0, 0);
 		public static Color yellow => new Color(1, 0.92f, 0.016f);
 		public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-		public static Color clear => new Color(0, 0, 0, 0);
 
 		public static Color Lerp(Color a, Color b, float t) {
 			t = Mathf.Clamp01(t);
@@ -314,7 +307,6 @@ namespace UnityEngine {
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
 		public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
-		public static float Sin(float f) => (float)Math.Sin(f);
 	}
 
 	public static class Random {
@@ -327,8 +319,6 @@ namespace UnityEngine {
 
 		/// <summary>A float from min to max, both included.</summary>
 		public static float Range(float min, float max) => min + (float)generator.NextDouble() * (max - min);
-
-		public static float value => (float)generator.NextDouble();
 	}
 
 	[Serializable]

@@ -41,8 +41,7 @@ namespace UnityEngine {
 		public static Object[] FindObjectsOfType(Type type, bool includeInactive) =>
 			Engine.objects.Where(g => includeInactive ? !g.isAsset : g.activeInHierarchy).SelectMany(g => g.components).Where(type.IsInstanceOfType).ToArray();
 
-		public static Object FindObjectOfType(Type type) =>
-			Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type, false).FirstOrDefault();
 
 		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 

@@ -32,6 +32,7 @@ public class GameTests {
 		float speed = car.currentSpeed;
 		Host.Frames(30);
 		Assert.True(car.currentSpeed < speed - 10);
+		Assert.Equal(0.4f, InputController.instance.controlModeMappings[2].brakeSprite.color.a);
 	}
 
 	[Theory]
@@ -140,6 +141,7 @@ public class GameTests {
 		TrafficController.instance.resetTraffic();
 		car.hasExtraLife = false;
 		GameController.score = 15000;
+		DataController.instance.highscoreForMaxDistance = 100;
 		Host.PlaceAI(0, 4, 20, false);
 		Host.Frames(1);
 		Assert.Equal(CarStatus.CRASHED, GameController.carStatus);
@@ -154,7 +156,7 @@ public class GameTests {
 		Assert.True(GameOverController.isOpen);
 		Assert.Equal(GameController.getFinalTotalCoins(), gameOver.totalCoins);
 		Assert.Equal(gameOver.totalCoins, DataController.instance.coins);
-		Assert.Equal(15000, DataController.instance.highscoreForOneWay);
+		Assert.Equal((15000, 100f), (DataController.instance.highscoreForOneWay, DataController.instance.highscoreForMaxDistance));
 		Assert.Equal(1, PlayerPrefs.GetInt("achievement_ACHIEVEMENT_ID_SCORE_10000"));
 		Host.Click("GameOver/container/Buttons/double");
 		Assert.Equal(2 * gameOver.totalCoins, DataController.instance.coins);
