@@ -32,6 +32,7 @@ public static class Program {
 	static readonly Dictionary<Type, object> results = new Dictionary<Type, object>();
 
 	public static void Main(string[] args) {
+		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "racing-game-data");
 		Scenes.Register();
 		SceneManager.LoadScene("mainmenu");
 		Engine.Flush();

@@ -36,7 +36,7 @@ public class SoundController : MenuSoundController {
 
 	IEnumerator fadeOutEngine() {
 		while (engineSource.volume > 0) {
-			engineSource.volume = Mathf.MoveTowards(engineSource.volume, 0, Time.unscaledDeltaTime);
+			engineSource.volume = Mathf.MoveTowards(engineSource.volume, 0, Time.deltaTime);
 			yield return null;
 		}
 		engineSource.Stop();

@@ -63,7 +63,6 @@ namespace UnityEngine {
 		/// <summary>One frame of dt unscaled seconds.</summary>
 		public static void Step(float dt = 1f / 60) {
 			Time.frameCount++;
-			Time.unscaledDeltaTime = dt;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += dt;
@@ -422,14 +421,14 @@ namespace UnityEngine {
 	}
 
 	public static class Time {
-		public static float time, deltaTime, unscaledDeltaTime, realtimeSinceStartup, timeScale = 1, fixedDeltaTime = 0.02f;
+		public static float time, deltaTime, realtimeSinceStartup, timeScale = 1, fixedDeltaTime = 0.02f;
 		public static int frameCount;
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application {
-		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "racing-game-data");
+		public static string persistentDataPath;
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		public static int loadedLevel => SceneManager.loadedIndex;
