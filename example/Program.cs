@@ -60,7 +60,7 @@ public static class Program {
 				case "axis": Input.SetAxis(words[1], float.Parse(words[2], CultureInfo.InvariantCulture)); break;
 				case "click": click(string.Join(" ", words.Skip(1))); break;
 				case "call": call(words[1], words.Skip(2).ToArray()); break;
-				case "show": Console.WriteLine(words[1] + " = " + format(resolve(words[1].Split('.'), out _, out _))); break;
+				case "show": Console.WriteLine(words[1] + " = " + format(resolve(words[1].Split('.')))); break;
 				case "set": set(words[1], words[2]); break;
 				default: Console.WriteLine("unknown command: " + words[0]); break;
 			}
@@ -91,24 +91,21 @@ public static class Program {
 		return property.GetValue(property.GetMethod.IsStatic ? null : target ?? instanceOf(type));
 	}
 
-	/// <summary>Follows Type.member.member; gives the last value with the object and type it was read on.</summary>
-	static object resolve(string[] path, out object owner, out Type ownerType) {
-		owner = null;
-		ownerType = findType(path[0]);
+	/// <summary>Follows Type.member.member to the last member's value.</summary>
+	static object resolve(string[] path) {
+		Type type = findType(path[0]);
 		object value = null;
 		for (int i = 1; i < path.Length; i++) {
-			if (i > 1) {
-				owner = value ?? throw new Exception(path[i - 1] + " is null");
-				ownerType = value.GetType();
-			}
-			value = member(owner, ownerType, path[i]);
+			if (i > 1)
+				type = (value ?? throw new Exception(path[i - 1] + " is null")).GetType();
+			value = member(value, type, path[i]);
 		}
-		return path.Length == 1 ? null : value;
+		return value;
 	}
 
 	static void call(string path, string[] args) {
 		var parts = path.Split('.');
-		var owner = parts.Length > 2 ? resolve(parts.Take(parts.Length - 1).ToArray(), out _, out _) : null;
+		var owner = parts.Length > 2 ? resolve(parts.Take(parts.Length - 1).ToArray()) : null;
 		var type = owner?.GetType() ?? findType(parts[0]);
 		var method = type.GetMethods(all).FirstOrDefault(m => m.Name == parts[parts.Length - 1] && m.GetParameters().Length == args.Length && canParse(m, args))
 			?? throw new Exception("no method " + parts[parts.Length - 1] + " on " + type.Name + " taking " + args.Length + " argument(s)");
@@ -132,7 +129,7 @@ public static class Program {
 
 	static void set(string path, string text) {
 		var parts = path.Split('.');
-		var owner = parts.Length > 2 ? resolve(parts.Take(parts.Length - 1).ToArray(), out _, out _) : null;
+		var owner = parts.Length > 2 ? resolve(parts.Take(parts.Length - 1).ToArray()) : null;
 		var type = owner?.GetType() ?? findType(parts[0]);
 		var name = parts[parts.Length - 1];
 		var field = type.GetField(name, all);

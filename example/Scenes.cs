@@ -186,10 +186,8 @@ public static class Scenes {
 		add<ApplicationController>("ApplicationController").cars = new[] { carData("car0", 0, true), carData("car1", 20000, false) };
 		add<OnlineSettings>("OnlineSettings");
 		var carSelect = add<CarSelect>("CarSelect");
-		carSelect.CarPrefab = carPrefabs;
 		carSelect.CarPrefabMainView = carPrefabs.ToList();
-		carSelect.Decals = carSelect.Decals_cartexture = decalTextures;
-		carSelect.Tires = decalTextures;
+		carSelect.Decals_cartexture = decalTextures;
 		carSelect.Tiers_Prefab = tirePrefabs;
 	}
 

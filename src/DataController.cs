@@ -32,6 +32,14 @@ public class DataController : MonoBehaviour {
 		}
 	}
 
+	static bool getFlag(string key) {
+		return PlayerPrefs.GetInt(key, 0) == 1;
+	}
+
+	static void setFlag(string key, bool value) {
+		PlayerPrefs.SetInt(key, value ? 1 : 0);
+	}
+
 	public int coins {
 		get => PlayerPrefs.GetInt("coins", 0);
 		set {
@@ -115,18 +123,18 @@ public class DataController : MonoBehaviour {
 	}
 
 	public bool offerFacebookCompleted {
-		get => PlayerPrefs.GetInt("offerFacebookCompleted", 0) == 1;
-		set => PlayerPrefs.SetInt("offerFacebookCompleted", value ? 1 : 0);
+		get => getFlag("offerFacebookCompleted");
+		set => setFlag("offerFacebookCompleted", value);
 	}
 
 	public bool offerGooglePlusCompleted {
-		get => PlayerPrefs.GetInt("offerGooglePlusCompleted", 0) == 1;
-		set => PlayerPrefs.SetInt("offerGooglePlusCompleted", value ? 1 : 0);
+		get => getFlag("offerGooglePlusCompleted");
+		set => setFlag("offerGooglePlusCompleted", value);
 	}
 
 	public bool offerRateCompleted {
-		get => PlayerPrefs.GetInt("offerRateCompleted", 0) == 1;
-		set => PlayerPrefs.SetInt("offerRateCompleted", value ? 1 : 0);
+		get => getFlag("offerRateCompleted");
+		set => setFlag("offerRateCompleted", value);
 	}
 
 	public string offerGamesCompleted {
@@ -135,15 +143,15 @@ public class DataController : MonoBehaviour {
 	}
 
 	public void unlockLevel(string levelID) {
-		PlayerPrefs.SetInt("level_" + levelID, 1);
+		setFlag("level_" + levelID, true);
 	}
 
 	public bool isCarPurchased(string model) {
-		return PlayerPrefs.GetInt(model + "_purchased", 0) == 1;
+		return getFlag(model + "_purchased");
 	}
 
 	public void setCarPurchased(string model, bool isPurchased) {
-		PlayerPrefs.SetInt(model + "_purchased", isPurchased ? 1 : 0);
+		setFlag(model + "_purchased", isPurchased);
 	}
 
 	public int getAccelerationUpgradeLevelForCar(string model) {
@@ -203,11 +211,11 @@ public class DataController : MonoBehaviour {
 	}
 
 	public bool isGarageItemPurchased(string model, GarageItem item) {
-		return PlayerPrefs.GetInt(model + "_" + item.type + "_" + item.index, 0) == 1;
+		return getFlag(model + "_" + item.type + "_" + item.index);
 	}
 
 	public void setGarageItemPurchased(string model, GarageItem item) {
-		PlayerPrefs.SetInt(model + "_" + item.type + "_" + item.index, 1);
+		setFlag(model + "_" + item.type + "_" + item.index, true);
 	}
 
 	public string getPlateForCar(string model) {
@@ -253,18 +261,18 @@ public class DataController : MonoBehaviour {
 	}
 
 	public bool shouldDisplayTutorialForControls {
-		get => PlayerPrefs.GetInt("tutorialControlsShown", 0) == 0;
-		set => PlayerPrefs.SetInt("tutorialControlsShown", value ? 0 : 1);
+		get => !getFlag("tutorialControlsShown");
+		set => setFlag("tutorialControlsShown", !value);
 	}
 
 	public bool shouldDisplayTutorialForHighSpeed {
-		get => PlayerPrefs.GetInt("tutorialHighSpeedShown", 0) == 0;
-		set => PlayerPrefs.SetInt("tutorialHighSpeedShown", value ? 0 : 1);
+		get => !getFlag("tutorialHighSpeedShown");
+		set => setFlag("tutorialHighSpeedShown", !value);
 	}
 
 	public bool shouldDisplayTutorialForSlowMotion {
-		get => PlayerPrefs.GetInt("tutorialSlowMotionShown", 0) == 0;
-		set => PlayerPrefs.SetInt("tutorialSlowMotionShown", value ? 0 : 1);
+		get => !getFlag("tutorialSlowMotionShown");
+		set => setFlag("tutorialSlowMotionShown", !value);
 	}
 
 	/// <summary>The day from which the ticket reward can be taken again.</summary>

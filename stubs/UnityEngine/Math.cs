@@ -236,20 +236,10 @@ namespace UnityEngine {
 			return result;
 		}
 
-		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b) {
-			var result = new Matrix4x4();
-			for (int row = 0; row < 4; row++)
-				for (int column = 0; column < 4; column++)
-					result[row, column] = a[row, 0] * b[0, column] + a[row, 1] * b[1, column] + a[row, 2] * b[2, column] + a[row, 3] * b[3, column];
-			return result;
-		}
-
-		public Vector3 MultiplyPoint3x4(Vector3 p) => MultiplyVector(p) + new Vector3(this[0, 3], this[1, 3], this[2, 3]);
-
-		public Vector3 MultiplyVector(Vector3 v) => new Vector3(
-			this[0, 0] * v.x + this[0, 1] * v.y + this[0, 2] * v.z,
-			this[1, 0] * v.x + this[1, 1] * v.y + this[1, 2] * v.z,
-			this[2, 0] * v.x + this[2, 1] * v.y + this[2, 2] * v.z);
+		public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
+			this[0, 0] * p.x + this[0, 1] * p.y + this[0, 2] * p.z + this[0, 3],
+			this[1, 0] * p.x + this[1, 1] * p.y + this[1, 2] * p.z + this[1, 3],
+			this[2, 0] * p.x + this[2, 1] * p.y + this[2, 2] * p.z + this[2, 3]);
 
 		public override string ToString() => ToString("F5");
 
@@ -352,8 +342,6 @@ namespace UnityEngine {
 		public Vector3 extents => size / 2;
 		public Vector3 min => center - extents;
 		public Vector3 max => center + extents;
-
-		public override string ToString() => "Center: " + center + ", Extents: " + extents;
 	}
 
 	public struct Ray {

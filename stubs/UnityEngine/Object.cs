@@ -22,8 +22,6 @@ namespace UnityEngine {
 
 		public static bool operator !=(Object a, Object b) => !(a == b);
 
-		public static implicit operator bool(Object o) => o != null;
-
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
 		public static void Destroy(Object obj) {
@@ -192,7 +190,7 @@ namespace UnityEngine {
 
 	public enum Space { World, Self }
 
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		[SerializeField] internal Vector3 m_LocalPosition;
 		[SerializeField] internal Quaternion m_LocalRotation = Quaternion.identity;
 		[SerializeField] internal Vector3 m_LocalScale = Vector3.one;
@@ -216,8 +214,6 @@ namespace UnityEngine {
 		public int childCount => children.Count;
 
 		public Transform GetChild(int index) => children[index];
-
-		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
 		public void SetParent(Transform newParent, bool worldPositionStays = true) {
 			bool wasActive = gameObject.activeInHierarchy;
@@ -253,13 +249,6 @@ namespace UnityEngine {
 		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 right => rotation * Vector3.right;
-
-		public Matrix4x4 localToWorldMatrix {
-			get {
-				var local = Matrix4x4.TRS(m_LocalPosition, m_LocalRotation, m_LocalScale);
-				return m_Parent == null ? local : m_Parent.localToWorldMatrix * local;
-			}
-		}
 
 		public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
 
