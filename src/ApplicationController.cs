@@ -43,6 +43,7 @@ public class ApplicationController : MonoBehaviour {
 	public void userSignedOut() {
 		if (googleProfileChanged != null)
 			googleProfileChanged();
+		SettingsController.instance.Logoutsuccess("");
 	}
 
 	public static ApplicationController instance {

@@ -146,6 +146,10 @@ public class DataController : MonoBehaviour {
 		setFlag("level_" + levelID, true);
 	}
 
+	public bool isLevelUnlocked(string levelID) {
+		return getFlag("level_" + levelID);
+	}
+
 	public bool isCarPurchased(string model) {
 		return getFlag(model + "_purchased");
 	}

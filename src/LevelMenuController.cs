@@ -101,6 +101,10 @@ public class LevelMenuController : MonoBehaviour
 
 	private void Start()
 	{
+		foreach (LevelData level in levels)
+		{
+			level.isUnlocked |= DataController.instance.isLevelUnlocked(level.id);
+		}
 		this.initCli();
 		this.resetLevelPanel();
 		for (int i = 1; i < 4; i++)

@@ -28,6 +28,10 @@ public class MenuTests {
 		Host.Click("LevelItem1");
 		Assert.Equal(bought, LevelMenuController.instance.levelFromID("city").isUnlocked);
 		Assert.Equal(coinsLeft, DataController.instance.coins);
+		SceneManager.LoadScene("mainmenu");
+		Engine.Flush();
+		Host.Frames(1);
+		Assert.Equal(bought, LevelMenuController.instance.levelFromID("city").isUnlocked);
 	}
 
 	[Fact]
@@ -132,11 +136,10 @@ public class MenuTests {
 		ApplicationController.googleProfileChanged += listener;
 		SettingsController.display();
 		Host.Frames(1);
-		SettingsController.instance.buttonSignoutClicked();
+		Host.Click("Settings/container/signout");
 		ApplicationController.googleProfileChanged -= listener;
 		Assert.Equal(1, changes);
 		Assert.False(SettingsController.instance.container.activeSelf);
-		SettingsController.instance.Logoutsuccess("player");
 		Assert.True(SettingsController.instance.LoginOBJ.activeSelf);
 		Assert.Equal(0, PlayerPrefs.GetInt("_LoginSuccess", 1));
 	}
