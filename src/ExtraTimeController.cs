@@ -25,8 +25,10 @@ public class ExtraTimeController : MonoBehaviour {
 
 	public void resetExtraTimes() {
 		nextExtraTimeStartingZ = 100;
-		foreach (ExtraTime extraTime in extraTimes)
+		foreach (ExtraTime extraTime in extraTimes) {
 			extraTime.transform.position = new Vector3(0,0,-2000);
+			extraTime.changeSize(extraTime.length);
+		}
 	}
 
 	void Update() {

@@ -391,6 +391,7 @@ public class GameController : MonoBehaviour {
 		slowmotionTimeLeft = 1.5f;
 		slowmotionTotalTime = 1.5f;
 		isSlowMotionActive = false;
+		isInExtraTime = false;
 		
 		scoreMultiplier = 1;
 		maxScoreMultiplier = 1;

@@ -247,10 +247,12 @@ public class InputController : MonoBehaviour
 
 	private void screenTimerBegan()
 	{
+		pauseButtonGO.SetActive(false);
 	}
 
 	private void screenTimerEnded()
 	{
+		pauseButtonGO.SetActive(true);
 	}
 
 	private void sensitivityChanged(float newSensitivity)

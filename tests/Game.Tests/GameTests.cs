@@ -184,7 +184,7 @@ public class GameTests {
 		Host.Frames(60);
 		Assert.InRange(GameController.timeAttackLeftTime, 58, 59.5f);
 		Assert.Equal("59", InGameController.instance.timeLeftLabel.text);
-		var strip = ExtraTimeController.instance.extraTimes[0];
+		var strip = ExtraTimeController.instance.extraTimes[2];
 		strip.transform.position = car.transform.position;
 		strip.changeSize(30);
 		strip.enabled = true;
@@ -192,6 +192,18 @@ public class GameTests {
 		Host.Frames(30);
 		Assert.True(GameController.isInExtraTime);
 		Assert.True(GameController.timeAttackLeftTime > left);
+		InputController.instance.pauseClicked();
+		InputController.instance.restartClicked();
+		Host.Frames(1);
+		Host.Click("FreeMode/container/close");
+		Host.Frames(245);
+		Assert.InRange(GameController.timeAttackLeftTime, 58, 59.5f);
+		strip.transform.position = car.transform.position;
+		strip.changeSize(30);
+		Host.Frames(1);
+		InputController.instance.pauseClicked();
+		Host.Click("Pause/container/home");
+		Assert.False(GameController.isInExtraTime);
 	}
 
 	[Fact]
@@ -245,6 +257,9 @@ public class GameTests {
 		Input.PressKey(KeyCode.Escape);
 		Host.Frames(1);
 		Assert.False(PauseController.isOpen);
+		Input.PressKey(KeyCode.Escape);
+		Host.Frames(1);
+		Assert.Equal((false, GameStatus.PAUSED), (PauseController.isOpen, GameController.gameStatus));
 		Host.Frames(185);
 		Assert.Equal((GameStatus.INGAME, 1f), (GameController.gameStatus, Time.timeScale));
 		Host.Click("Canvas/Input/pause");
@@ -328,6 +343,8 @@ public class GameTests {
 		Host.Frames(1);
 		Assert.False(TutorialController.isOpen);
 		Assert.Equal(1, Time.timeScale);
+		InputController.instance.pauseClicked();
+		Assert.True(PauseController.isOpen);
 	}
 
 	[Fact]

@@ -35,7 +35,6 @@ static class Host {
 		});
 		GameController.resetProperties();
 		CarController.canGas = false;
-		GameController.isInExtraTime = false;
 		InputController.steeringAngle = 0;
 		InputController.instance.steerLeftPressed(false);
 		InputController.instance.steerRightPressed(false);
