@@ -32,8 +32,7 @@ public static class Program {
 	static readonly Dictionary<Type, object> results = new Dictionary<Type, object>();
 
 	public static void Main(string[] args) {
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "racing-game-data");
-		Scenes.Register();
+		Start(Path.Combine(Path.GetTempPath(), "racing-game-data"));
 		SceneManager.LoadScene("mainmenu");
 		Engine.Flush();
 		var input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
@@ -47,6 +46,13 @@ public static class Program {
 			Execute(line);
 		}
 		PlayerPrefs.Save();
+	}
+
+	/// <summary>The engine's part before the first scene: the save folder in place, as the engine always has it, and the scenes registered.</summary>
+	public static void Start(string dataPath) {
+		Application.persistentDataPath = dataPath;
+		Directory.CreateDirectory(dataPath);
+		Scenes.Register();
 	}
 
 	/// <summary>Runs one command line; what goes wrong is answered with one line.</summary>

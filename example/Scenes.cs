@@ -224,13 +224,12 @@ public static class Scenes {
 		}
 		selectBox("camera", settings.cameraChanged, "TOP", "HOOD", "BACK");
 		selectBox("quality", settings.qualityChanged, "LOW", "MEDIUM", "HIGH");
-		selectBox("controls", settings.controlChanged, "GYRO", "BUTTONS", "STEERING WHEEL", "joystick");
-		var sfx = add<Checkbox>("sfxCheckbox", container);
+		var sfx = add<Checkbox>("sfxCheckbox", canvas);
 		sfx.isNewStyle = true;
 		sfx.onTransform = (RectTransform)node("on", sfx.transform).transform;
 		sfx.offTransform = (RectTransform)node("off", sfx.transform).transform;
 		sfx.eventListener.AddListener(settings.sfxChanged);
-		var music = add<Checkbox>("musicCheckbox", container);
+		var music = add<Checkbox>("musicCheckbox", canvas);
 		music.toggleTransform = (RectTransform)node("knob", music.transform).transform;
 		music.eventListener.AddListener(settings.musicChanged);
 	}
@@ -383,6 +382,7 @@ public static class Scenes {
 		input.steeringWheelCameraGO = node("SteeringWheelCamera", null, false);
 		input.steeringWheelTransform = node("steeringWheel", input.transform).transform;
 		input.pauseButtonGO = button("pause", input.transform, input.pauseClicked).gameObject;
+		(input.slowMotionFullColor, input.slowMotionHalfColor, input.slowMotionEmptyColor) = (new Color(0, 1, 0), Color.yellow, Color.red);
 		button("camera", input.transform, input.toggleCamera);
 
 		var hud = add<InGameController>("HUD", canvas);

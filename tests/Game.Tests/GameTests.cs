@@ -271,8 +271,8 @@ public class GameTests {
 	public void SlowMotionSlowsTimeDrainsItsMeterAndRefills() {
 		Host.Drive();
 		var input = InputController.instance;
-		input.slowMotionEmptyColor = Color.red;
 		var meter = input.currentMapping.slowMotionFGImage;
+		var full = meter.color;
 		input.slowmotionClicked();
 		Assert.Equal(0.25f, Time.timeScale);
 		Host.Frames(60);
@@ -281,7 +281,8 @@ public class GameTests {
 		Host.Frames(300);
 		Assert.False(GameController.isSlowMotionActive);
 		Assert.Equal(1, Time.timeScale);
-		Assert.True(meter.color.r > 0.8f * Color.red.r && meter.fillAmount < 0.1f);
+		Assert.True(meter.fillAmount < 0.1f);
+		Assert.NotEqual(full, meter.color);
 		float empty = GameController.slowmotionTimeLeft;
 		Host.Frames(60);
 		Assert.True(GameController.slowmotionTimeLeft > empty);

@@ -8,13 +8,15 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Starts each test from a freshly loaded scene of the example and empty PlayerPrefs.</summary>
+/// <summary>Starts each test from a freshly loaded scene of the example, a fresh save folder and empty PlayerPrefs.</summary>
 static class Host {
 	public static void Load(string scene, Action beforeLoad = null) {
-		Scenes.Register();
 		Engine.Reset();
 		UnityEngine.Random.InitState(7);
-		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "racing-game-tests");
+		string folder = Path.Combine(Path.GetTempPath(), "racing-game-tests");
+		if (Directory.Exists(folder))
+			Directory.Delete(folder, true);
+		Program.Start(folder);
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		PlayerPrefs.DeleteAll();
 		beforeLoad?.Invoke();

@@ -111,6 +111,7 @@ public class MenuTests {
 		Assert.False(SettingsController.instance.container.activeSelf);
 		Assert.Equal((ControlMode.STEERING_WHEEL, AccelerationMode.AUTO, CameraMode.BACK), (data.controlMode, data.accelerationMode, data.cameraMode));
 		Assert.Equal((0f, 1f, 0.9f, 2), (data.musicVolume, data.sfxVolume, data.sensitivity, data.qualityLevel));
+		Assert.Equal(new[] { "camera", "quality" }, SettingsController.instance.container.GetComponentsInChildren<SelectBox>(true).Select(box => box.name));
 	}
 
 	[Fact]
@@ -209,9 +210,6 @@ public class MenuTests {
 		var share = ShareController.instance;
 		share.buttonPictureClicked();
 		Assert.True(ShareController.isOpen && !GarageController.instance.containerGO.activeSelf);
-		Directory.CreateDirectory(Application.persistentDataPath);
-		foreach (var old in Directory.GetFiles(Application.persistentDataPath, "*.png"))
-			File.Delete(old);
 		AndroidJavaObject.calls.Clear();
 		share.buttonPictureShareClicked();
 		Host.Frames(1);

@@ -96,18 +96,19 @@ public class PartsTests {
 	[Fact]
 	public void CheckboxSelectBoxLevelItemTicketsPopupAndCubemapNodeAnswer() {
 		Host.Load("mainmenu");
-		SettingsController.display();
-		Host.Frames(1);
-		var sfx = GameObject.Find("sfxCheckbox").GetComponent<Checkbox>();
-		Host.Click("sfxCheckbox");
-		Host.Click("sfxCheckbox");
+		var sfx = GameObject.Find("Canvas/sfxCheckbox").GetComponent<Checkbox>();
+		Host.Click("Canvas/sfxCheckbox");
+		Host.Click("Canvas/sfxCheckbox");
 		Assert.False(sfx.isChecked);
 		Assert.True(sfx.offTransform.gameObject.activeSelf && !sfx.onTransform.gameObject.activeSelf);
-		Assert.Equal(0, DataController.instance.sfxVolume);
-		Host.Click("musicCheckbox");
-		Assert.Equal(18, GameObject.Find("musicCheckbox/knob").transform.localPosition.x);
+		Host.Click("Canvas/musicCheckbox");
+		Assert.Equal(18, GameObject.Find("Canvas/musicCheckbox/knob").transform.localPosition.x);
+		SettingsController.display();
+		Host.Frames(1);
 		Host.Click("Settings/container/quality/LOW");
 		Assert.Equal(("LOW", 0), (GameObject.Find("quality").GetComponent<SelectBox>().value, DataController.instance.qualityLevel));
+		Host.Click("Settings/container/close");
+		Assert.Equal(0, DataController.instance.sfxVolume);
 		LevelMenuController.instance.display();
 		Host.Frames(1);
 		Assert.All(Host.Find<LevelItem>().Items, choose => Assert.Equal("choose", choose.name));
