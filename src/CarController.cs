@@ -819,7 +819,7 @@ public class CarController : MonoBehaviour
                 GameObject.Destroy(container.GetChild(j).gameObject);
             }
 
-            GameObject newTire = Instantiate(CarSelect.Instance.Tiers_Prefab[int.Parse(tire.folder)]);
+            GameObject newTire = Instantiate(CarSelect.Instance.Tiers_Prefab[tire.folder.Equals("lowpoly") ? 0 : int.Parse(tire.folder)]);
 
             tires[i] = newTire.transform;
             
@@ -1181,7 +1181,7 @@ public class CarController : MonoBehaviour
 
                     if (currentSpeed > 60)
                     {
-                        GameController.score += currentSpeed*currentSpeed*currentSpeed*0.000001f*Time.timeScale;
+                        GameController.score += currentSpeed*currentSpeed*currentSpeed*0.000001f*Time.deltaTime*60;
                     }
                 }
             }

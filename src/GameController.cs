@@ -142,8 +142,8 @@ public class GameController : MonoBehaviour {
 
 		inGameController.brokenGlassLeftGO.SetActive(true);
 		inGameController.brokenGlassRightGO.SetActive(true);
-		StopCoroutine(UpdateCoutine());
-		StartCoroutine(UpdateCoutine());
+		StopCoroutine("UpdateCoutine");
+		StartCoroutine("UpdateCoutine");
 		
 	}
 
@@ -402,7 +402,7 @@ public class GameController : MonoBehaviour {
 	}
 
 	void restartButtonClicked() {
-		if (gameStatus == GameStatus.PAUSED) {
+		if (gameStatus == GameStatus.PAUSED && ApplicationController.gameType == GameType.FREE_RIDE) {
 			PauseController.instance.hide();
 			
 			FreeModeSettingsController.display();
@@ -520,6 +520,7 @@ public class GameController : MonoBehaviour {
 
 				prepareFinalValues();
 				carStatus = CarStatus.CRASHED;
+				CancelInvoke("displayGameOver");
 				displayGameOver();
 			} else {
 				if (isInExtraTime)

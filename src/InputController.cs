@@ -112,6 +112,7 @@ public class InputController : MonoBehaviour
 		controlMode = DataController.instance.controlMode;
 		accelerationMode = DataController.instance.accelerationMode;
 		enableSelectedControlGameObject();
+		SetControl();
 	}
 
 	public void enableSelectedControlGameObject()

@@ -65,44 +65,48 @@ public class ShareController : MonoBehaviour {
 		
 		yield return new WaitForEndOfFrame();
 
-        Texture2D screenTexture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
-        screenTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
-        screenTexture.Apply();
-        
-        byte[] dataToSave = screenTexture.EncodeToPNG();
-        
-        string destination = System.IO.Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
-        File.WriteAllBytes(destination, dataToSave);
-        
-        AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
-        AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
-        intentObject.Call<AndroidJavaObject>("setAction", new object[1] { intentClass.GetStatic<string>("ACTION_SEND") });
-        AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-        AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", new object[1] { "file://" + destination });
-
-		intentObject.Call<AndroidJavaObject>("putExtra", new object[2] { intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject });
-
-		intentObject.Call<AndroidJavaObject>("putExtra", new object[2] { intentClass.GetStatic<string>("EXTRA_SUBJECT"), "http://share.example/game"});
-        intentObject.Call<AndroidJavaObject>("putExtra", new object[2] { intentClass.GetStatic<string>("EXTRA_TEXT"), "http://share.example/game"});
-        intentObject.Call<AndroidJavaObject>("setType", new object[1] { "image/jpeg" });
-        
-        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
-
-        currentActivity.Call("startActivity", new object[1] { intentObject });
-
-
-		
-		isProcessingScreenshot = false;
-
-		foreach(GameObject go in displayObjects)
+		try
         {
-			go.SetActive(false);
+            Texture2D screenTexture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
+            screenTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+            screenTexture.Apply();
+        
+            byte[] dataToSave = screenTexture.EncodeToPNG();
+            Destroy(screenTexture);
+        
+            string destination = System.IO.Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
+            File.WriteAllBytes(destination, dataToSave);
+        
+            AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
+            AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
+            intentObject.Call<AndroidJavaObject>("setAction", new object[1] { intentClass.GetStatic<string>("ACTION_SEND") });
+            AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
+            AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", new object[1] { "file://" + destination });
+
+			intentObject.Call<AndroidJavaObject>("putExtra", new object[2] { intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject });
+
+			intentObject.Call<AndroidJavaObject>("putExtra", new object[2] { intentClass.GetStatic<string>("EXTRA_SUBJECT"), "http://share.example/game"});
+            intentObject.Call<AndroidJavaObject>("putExtra", new object[2] { intentClass.GetStatic<string>("EXTRA_TEXT"), "http://share.example/game"});
+            intentObject.Call<AndroidJavaObject>("setType", new object[1] { "image/png" });
+        
+            AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+
+            currentActivity.Call("startActivity", new object[1] { intentObject });
 		}
-
-		foreach(GameObject go in hideObjects)
+		finally
         {
-			go.SetActive(true);
+			isProcessingScreenshot = false;
+
+			foreach(GameObject go in displayObjects)
+            {
+				go.SetActive(false);
+			}
+
+			foreach(GameObject go in hideObjects)
+            {
+				go.SetActive(true);
+			}
 		}
 		
 		text.enabled = true;

@@ -12,6 +12,8 @@ public class GameTests {
 		Host.Frames(1);
 		Assert.Equal("city(Clone)", LevelController.instance.name);
 		Assert.Equal("car0", CarController.instance.model);
+		CarController.instance.setTires(new CarTire { folder = "lowpoly" });
+		Assert.DoesNotContain(null, CarController.instance.tires);
 		Assert.Equal(GameStatus.STARTING, GameController.gameStatus);
 		Assert.Equal("3", InGameController.instance.timerLabel.text);
 		Host.Frames(185);
@@ -28,6 +30,13 @@ public class GameTests {
 		Assert.InRange(car.currentSpeed, 60, 150);
 		Assert.Equal(((int)car.currentSpeed).ToString(), GameObject.Find("Speedometer/Display").GetComponent<TextMesh>().text);
 		Assert.True(SoundController.instance.engineSource.pitch > 1);
+		InputController.instance.gasReleased();
+		(car.currentSpeed, GameController.score) = (90, 0);
+		Host.Frames(30);
+		(float scoreAt60, car.currentSpeed, GameController.score) = (GameController.score, 90, 0);
+		for (int i = 0; i < 15; i++)
+			Engine.Step(1f / 30);
+		Assert.InRange(GameController.score, scoreAt60 * 0.95f, scoreAt60 * 1.05f);
 		InputController.instance.brakePressed();
 		float speed = car.currentSpeed;
 		Host.Frames(30);
@@ -195,7 +204,7 @@ public class GameTests {
 		InputController.instance.pauseClicked();
 		InputController.instance.restartClicked();
 		Host.Frames(1);
-		Host.Click("FreeMode/container/close");
+		Assert.False(FreeModeSettingsController.instance.container.activeSelf);
 		Host.Frames(245);
 		Assert.InRange(GameController.timeAttackLeftTime, 58, 59.5f);
 		strip.transform.position = car.transform.position;
@@ -217,6 +226,13 @@ public class GameTests {
 		Host.Frames(2);
 		Assert.Equal(GameStatus.GAMEOVER, GameController.gameStatus);
 		Assert.Null(InGameController.timeAttackTimerAnimationEnumerator);
+		Host.Drive(GameType.TIME_ATTACK).hasExtraLife = false;
+		GameController.score = 15000;
+		PlayerPrefs.SetInt("RATEFIRST", 1);
+		GameController.instance.playerMadeCrash();
+		GameController.timeAttackLeftTime = 0.5f;
+		Host.Frames(120);
+		Assert.Equal(GameOverController.instance.totalCoins, DataController.instance.coins);
 	}
 
 	[Fact]
@@ -254,6 +270,8 @@ public class GameTests {
 		Host.Click("Settings/container/close");
 		Assert.Equal(ControlMode.GYRO, InputController.instance.controlMode);
 		Assert.True(InputController.instance.controlModeMappings[0].rootGO.activeSelf);
+		SettingsController.instance.controlChanged("BUTTONS");
+		Assert.True(InputController.instance.controlModeMappings[2].rootGO.activeSelf);
 		Input.PressKey(KeyCode.Escape);
 		Host.Frames(1);
 		Assert.False(PauseController.isOpen);

@@ -210,6 +210,11 @@ public class MenuTests {
 		var share = ShareController.instance;
 		share.buttonPictureClicked();
 		Assert.True(ShareController.isOpen && !GarageController.instance.containerGO.activeSelf);
+		Directory.Delete(Application.persistentDataPath);
+		share.buttonPictureShareClicked();
+		Host.Frames(1);
+		Assert.True(!share.isProcessingScreenshot && share.hideObjects.All(go => go.activeSelf));
+		Directory.CreateDirectory(Application.persistentDataPath);
 		AndroidJavaObject.calls.Clear();
 		share.buttonPictureShareClicked();
 		Host.Frames(1);
