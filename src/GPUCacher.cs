@@ -22,6 +22,8 @@ public class GPUCacher : MonoBehaviour {
 		while (_gameObjectQueue.Count > 0) {
 			GameObject go = _gameObjectQueue[0];
 			_gameObjectQueue.RemoveAt(0);
+			if (go == null)
+				continue;
 
 			_camera.transform.position = go.transform.position + new Vector3(Random.Range(0f,100f), 50, 50);
 			_camera.transform.LookAt(go.transform);

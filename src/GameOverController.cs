@@ -98,7 +98,7 @@ public class GameOverController : MonoBehaviour
 		base.gameObject.SetActive(true);
 		this.prepareValues();
 		this.coinAnimationStartTime = UnityEngine.Time.time;
-		this.coinAnimationEndTime = UnityEngine.Time.time + 1.3f;
+		this.coinAnimationEndTime = UnityEngine.Time.time + 1.4f;
 		this.container.SetActive(true);
 		this.container.transform.Find("Buttons/double").gameObject.SetActive(true);
 		DataController.instance.highscoreForMaxDistance = GameController.getFinalDistance();

@@ -70,7 +70,7 @@ public class LevelController : MonoBehaviour
 		{
 			levelTile = getUsableTileWithType(lastTile.tileType);
 		}
-		totalRepeatCount = Random.Range(levelTile.minRepeat, levelTile.maxRepeat);
+		totalRepeatCount = Random.Range(levelTile.minRepeat, levelTile.maxRepeat + 1);
 		currentRepeatCount = 0;
 		return levelTile;
 	}

@@ -44,6 +44,7 @@ public class LevelMenuController : MonoBehaviour
 					{
 						PopupController.display("ScriptLocalization.error", "ScriptLocalization.leveldownloaderror" + level.downloader.error);
 						PopupController.addButton("ScriptLocalization.ok", null, PopupButtonColor.GRAY);
+						level.downloader.Dispose();
 						level.downloader = null;
 						this.updateLevelPreviews();
 						yield return null;

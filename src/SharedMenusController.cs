@@ -110,6 +110,7 @@ public class SharedMenusController : MonoBehaviour {
     {
         displayCenterBG();
         storeCloseIcon.SetActive(true);
+		storeOpenIcon.SetActive(false);
 		signInActive = true;
 	}
 

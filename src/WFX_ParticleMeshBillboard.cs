@@ -38,4 +38,8 @@ public class WFX_ParticleMeshBillboard : MonoBehaviour {
 			mesh.vertices = rvertices;
 		}
 	}
+	
+	void OnDestroy () {
+		Destroy(mesh);
+	}
 }

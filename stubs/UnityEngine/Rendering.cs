@@ -461,7 +461,7 @@ namespace UnityEngine {
 	}
 
 	/// <summary>A download: there is no network here, so each ends at once with an error.</summary>
-	public class WWW {
+	public class WWW : IDisposable {
 		public readonly string url;
 		public readonly string error = "Cannot resolve destination host";
 		public readonly bool isDone = true;
@@ -473,6 +473,9 @@ namespace UnityEngine {
 		public AssetBundle assetBundle => null;
 
 		public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
+
+		public void Dispose() {
+		}
 	}
 }
 
