@@ -9,10 +9,6 @@ public class GameFlareController : MonoBehaviour
 
 	private bool _isOn;
 
-	public GameFlareController()
-	{
-	}
-
 	public void prepare()
 	{
 		for (int i = 0; i < this.flares.Length; i++)

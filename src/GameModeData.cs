@@ -12,8 +12,4 @@ public class GameModeData
 	public GameType gameType;
 
 	public LaneType laneType;
-
-	public GameModeData()
-	{
-	}
 }

@@ -10,8 +10,4 @@ public class GameOfferData
 	public string name;
 
 	public int coins;
-
-	public GameOfferData()
-	{
-	}
 }

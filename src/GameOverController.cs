@@ -81,10 +81,6 @@ public class GameOverController : MonoBehaviour
 		}
 	}
 
-	public GameOverController()
-	{
-	}
-
 	private void displayScreen()
 	{
 		if (ApplicationController.laneType == LaneType.FOURLANES)

@@ -7,8 +7,4 @@ public class GameStopFlare
 	public Transform container;
 
 	public Transform flare;
-
-	public GameStopFlare()
-	{
-	}
 }

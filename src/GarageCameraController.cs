@@ -60,10 +60,6 @@ public class GarageCameraController : MonoBehaviour
 		}
 	}
 
-	public GarageCameraController()
-	{
-	}
-
 	private void bottomMenuExpanded(bool isExpanded)
 	{
 	}
