@@ -28,7 +28,7 @@ public class CarTrailFire : MonoBehaviour
 
   private void TextureAnimation()
   {
-    this.animMaterial.mainTextureOffset = new Vector2(0.5f * (float)this.index, 0.5f * (float)(this.index & 1));
+    this.animMaterial.mainTextureOffset = new Vector2(0.5f * this.index, 0.5f * (this.index & 1));
     if (++this.index > 3)
     {
       this.index = 0;

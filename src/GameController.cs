@@ -95,7 +95,7 @@ public class GameController : MonoBehaviour {
 		if (ApplicationController.gameType == GameType.FREE_RIDE) {
 			Time.timeScale = 0;
 			FreeModeSettingsController.display();
-		} else if ((int) InputController.instance.controlMode == 0 && DataController.instance.shouldDisplayTutorialForControls) {
+		} else if (InputController.instance.controlMode == ControlMode.GYRO && DataController.instance.shouldDisplayTutorialForControls) {
 			Time.timeScale = 0;
 			TutorialController.displayControls();
 		} else {

@@ -342,12 +342,12 @@ public class GameOverController : MonoBehaviour
 	{
 		if (Time.time > this.coinAnimationStartTime && Time.time < this.coinAnimationEndTime)
 		{
-			this.scoreCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, (float)this.scoreCoins, (Time.time - this.coinAnimationStartTime) / 0.5f).ToString("0"));
-			this.distanceCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, (float)this.distanceCoins, (Time.time - this.coinAnimationStartTime - 0.2f) / 0.5f).ToString("0"));
-			this.nearpassCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, (float)this.nearpassCoins, (Time.time - this.coinAnimationStartTime - 0.4f) / 0.5f).ToString("0"));
-			this.highspeedCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, (float)this.highspeedCoins, (Time.time - this.coinAnimationStartTime - 0.6f) / 0.5f).ToString("0"));
-			this.wronglaneCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, (float)this.wronglaneCoins, (Time.time - this.coinAnimationStartTime - 0.8f) / 0.5f).ToString("0"));
-			this.totalCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, (float)this.totalCoins, (Time.time - this.coinAnimationStartTime) / 0.5f).ToString("0"));
+			this.scoreCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, this.scoreCoins, (Time.time - this.coinAnimationStartTime) / 0.5f).ToString("0"));
+			this.distanceCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, this.distanceCoins, (Time.time - this.coinAnimationStartTime - 0.2f) / 0.5f).ToString("0"));
+			this.nearpassCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, this.nearpassCoins, (Time.time - this.coinAnimationStartTime - 0.4f) / 0.5f).ToString("0"));
+			this.highspeedCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, this.highspeedCoins, (Time.time - this.coinAnimationStartTime - 0.6f) / 0.5f).ToString("0"));
+			this.wronglaneCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, this.wronglaneCoins, (Time.time - this.coinAnimationStartTime - 0.8f) / 0.5f).ToString("0"));
+			this.totalCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, this.totalCoins, (Time.time - this.coinAnimationStartTime) / 0.5f).ToString("0"));
 		}
 	}
 }

@@ -167,11 +167,11 @@ public class InputController : MonoBehaviour
 
 	private void getfreeCoin(bool success, int rewardID)
 	{
-		if (!(GameOverController.instance == null))
+		if (GameOverController.instance != null)
 		{
 			if (success)
 			{
-				GameOverController.instance.container.transform.Find("Buttons/double").gameObject.SetActive(value: false);
+				GameOverController.instance.container.transform.Find("Buttons/double").gameObject.SetActive(false);
 				DataController.instance.coins += GameOverController.instance.totalCoins;
 				GameOverController.instance.totalCoinsLabel.text = "+" + (GameOverController.instance.totalCoins * 2).ToString();
 			}
@@ -289,7 +289,7 @@ public class InputController : MonoBehaviour
 
 	public void steerDragged(BaseEventData pData)
 	{
-		steeringAngle = Mathf.Clamp(steeringAngle + ((PointerEventData)pData).delta.x / (float)Screen.width * 20f, -1f, 1f);
+		steeringAngle = Mathf.Clamp(steeringAngle + ((PointerEventData)pData).delta.x / Screen.width * 20f, -1f, 1f);
 	}
 
 	public void steerLeftPressed(bool isPressed)
@@ -427,7 +427,7 @@ public class InputController : MonoBehaviour
 				isGasPressed = true;
 			}
 		}
-		if (!(currentMapping.slowMotionFGImage == null))
+		if (currentMapping.slowMotionFGImage != null)
 		{
 			currentMapping.slowMotionFGImage.fillAmount = 0.734f * GameController.slowmotionTimeLeft / GameController.slowmotionTotalTime;
 			if (GameController.slowmotionTimeLeft / GameController.slowmotionTotalTime < 0.5f)
@@ -445,17 +445,17 @@ public class InputController : MonoBehaviour
 	{
 		for (int i = 0; i < controlModeMappings.Length; i++)
 		{
-			controlModeMappings[i].rootGO.SetActive(value: false);
+			controlModeMappings[i].rootGO.SetActive(false);
 		}
 		if (controlMode == ControlMode.BUTTONS)
 		{
 			if (accelerationMode == AccelerationMode.AUTO)
 			{
-				controlModeMappings[6].rootGO.SetActive(value: true);
+				controlModeMappings[6].rootGO.SetActive(true);
 			}
 			else
 			{
-				controlModeMappings[2].rootGO.SetActive(value: true);
+				controlModeMappings[2].rootGO.SetActive(true);
 			}
 			return;
 		}
@@ -463,11 +463,11 @@ public class InputController : MonoBehaviour
 		{
 			if (accelerationMode == AccelerationMode.AUTO)
 			{
-				controlModeMappings[4].rootGO.SetActive(value: true);
+				controlModeMappings[4].rootGO.SetActive(true);
 			}
 			else
 			{
-				controlModeMappings[0].rootGO.SetActive(value: true);
+				controlModeMappings[0].rootGO.SetActive(true);
 			}
 			return;
 		}
@@ -475,11 +475,11 @@ public class InputController : MonoBehaviour
 		{
 			if (accelerationMode == AccelerationMode.AUTO)
 			{
-				controlModeMappings[5].rootGO.SetActive(value: true);
+				controlModeMappings[5].rootGO.SetActive(true);
 			}
 			else
 			{
-				controlModeMappings[1].rootGO.SetActive(value: true);
+				controlModeMappings[1].rootGO.SetActive(true);
 			}
 		}
 	}

@@ -245,7 +245,7 @@ public class LevelController : MonoBehaviour
 
 	private void Update()
 	{
-		if (Time.timeScale == 0f || (GameController.gameStatus != GameStatus.INGAME && GameController.gameStatus != GameStatus.STARTING) || !(CarController.instance != null))
+		if (Time.timeScale == 0f || (GameController.gameStatus != GameStatus.INGAME && GameController.gameStatus != GameStatus.STARTING) || CarController.instance == null)
 		{
 			return;
 		}

@@ -164,7 +164,7 @@ public class LevelMenuController : MonoBehaviour
 		{
 			if (LevelMenuController._instance == null)
 			{
-				LevelMenuController._instance = (UnityEngine.Object.FindObjectOfType(typeof(LevelMenuController)) as LevelMenuController);
+				LevelMenuController._instance = UnityEngine.Object.FindObjectOfType<LevelMenuController>();
 			}
 			return LevelMenuController._instance;
 		}

@@ -23,7 +23,7 @@ public class LoadingController : MonoBehaviour
 		{
 			if (LoadingController._instance == null)
 			{
-				LoadingController._instance = (UnityEngine.Object.FindObjectOfType(typeof(LoadingController)) as LoadingController);
+				LoadingController._instance = UnityEngine.Object.FindObjectOfType<LoadingController>();
 			}
 			return LoadingController._instance;
 		}
