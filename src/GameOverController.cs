@@ -213,11 +213,11 @@ public class GameOverController : MonoBehaviour
 		this.FRate.SetActive(true);
 		for (int i = 1; i < 6; i++)
 		{
-			this.FRate.transform.Find(string.Concat("star/star", i.ToString())).gameObject.SetActive(false);
+			this.FRate.transform.Find("star/star" + i).gameObject.SetActive(false);
 		}
 		for (int j = 1; j < 6; j++)
 		{
-			GameObject starButton = this.FRate.transform.Find(string.Concat("star/stargray", j.ToString())).gameObject;
+			GameObject starButton = this.FRate.transform.Find("star/stargray" + j).gameObject;
 			starButton.GetComponent<Button>().onClick.AddListener(() => this.RateStarBtnOnClick(starButton));
 		}
 		GameObject okButton = this.FRate.transform.Find("OK").gameObject;
@@ -246,11 +246,11 @@ public class GameOverController : MonoBehaviour
 		this.NowRateIdx = rating;
 		for (int i = 1; i < 6; i++)
 		{
-			this.FRate.transform.Find(string.Concat("star/star", i.ToString())).gameObject.SetActive(false);
+			this.FRate.transform.Find("star/star" + i).gameObject.SetActive(false);
 		}
 		for (int j = 1; j < rating + 1; j++)
 		{
-			this.FRate.transform.Find(string.Concat("star/star", j.ToString())).gameObject.SetActive(true);
+			this.FRate.transform.Find("star/star" + j).gameObject.SetActive(true);
 		}
 	}
 
@@ -342,12 +342,12 @@ public class GameOverController : MonoBehaviour
 	{
 		if (Time.time > this.coinAnimationStartTime && Time.time < this.coinAnimationEndTime)
 		{
-			this.scoreCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, this.scoreCoins, (Time.time - this.coinAnimationStartTime) / 0.5f).ToString("0"));
-			this.distanceCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, this.distanceCoins, (Time.time - this.coinAnimationStartTime - 0.2f) / 0.5f).ToString("0"));
-			this.nearpassCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, this.nearpassCoins, (Time.time - this.coinAnimationStartTime - 0.4f) / 0.5f).ToString("0"));
-			this.highspeedCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, this.highspeedCoins, (Time.time - this.coinAnimationStartTime - 0.6f) / 0.5f).ToString("0"));
-			this.wronglaneCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, this.wronglaneCoins, (Time.time - this.coinAnimationStartTime - 0.8f) / 0.5f).ToString("0"));
-			this.totalCoinsLabel.text = string.Concat("+", Mathf.Lerp(0f, this.totalCoins, (Time.time - this.coinAnimationStartTime) / 0.5f).ToString("0"));
+			this.scoreCoinsLabel.text = "+" + Mathf.Lerp(0f, this.scoreCoins, (Time.time - this.coinAnimationStartTime) / 0.5f).ToString("0");
+			this.distanceCoinsLabel.text = "+" + Mathf.Lerp(0f, this.distanceCoins, (Time.time - this.coinAnimationStartTime - 0.2f) / 0.5f).ToString("0");
+			this.nearpassCoinsLabel.text = "+" + Mathf.Lerp(0f, this.nearpassCoins, (Time.time - this.coinAnimationStartTime - 0.4f) / 0.5f).ToString("0");
+			this.highspeedCoinsLabel.text = "+" + Mathf.Lerp(0f, this.highspeedCoins, (Time.time - this.coinAnimationStartTime - 0.6f) / 0.5f).ToString("0");
+			this.wronglaneCoinsLabel.text = "+" + Mathf.Lerp(0f, this.wronglaneCoins, (Time.time - this.coinAnimationStartTime - 0.8f) / 0.5f).ToString("0");
+			this.totalCoinsLabel.text = "+" + Mathf.Lerp(0f, this.totalCoins, (Time.time - this.coinAnimationStartTime) / 0.5f).ToString("0");
 		}
 	}
 }
