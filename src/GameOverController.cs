@@ -93,15 +93,15 @@ public class GameOverController : MonoBehaviour
 		}
 		base.gameObject.SetActive(true);
 		this.prepareValues();
-		this.coinAnimationStartTime = UnityEngine.Time.time;
-		this.coinAnimationEndTime = UnityEngine.Time.time + 1.4f;
+		this.coinAnimationStartTime = Time.time;
+		this.coinAnimationEndTime = Time.time + 1.4f;
 		this.container.SetActive(true);
 		this.container.transform.Find("Buttons/double").gameObject.SetActive(true);
 		DataController.instance.highscoreForMaxDistance = GameController.getFinalDistance();
 		DataController.instance.addCoins(this.totalCoins);
 		SoundController.instance.playFromPool(AudioType.COIN_COUNTING);
 		this.newHighScore.enabled = false;
-		bool flag = false;
+		bool isNewHighScore = false;
 		if (OnlineSettings.instance != null)
 		{
 			if (ApplicationController.gameType == GameType.ENDLESS)
@@ -111,23 +111,23 @@ public class GameOverController : MonoBehaviour
 					if (DataController.instance.highscoreForOneWay < (int)GameController.getFinalScore())
 					{
 						DataController.instance.highscoreForOneWay = (int)GameController.getFinalScore();
-						flag = true;
+						isNewHighScore = true;
 					}
 				}
 				else if (DataController.instance.highscoreForTwoWay < (int)GameController.getFinalScore())
 				{
 					DataController.instance.highscoreForTwoWay = (int)GameController.getFinalScore();
-					flag = true;
+					isNewHighScore = true;
 				}
 			}
 			else if (ApplicationController.gameType == GameType.TIME_ATTACK && DataController.instance.highscoreForTimeAttack < (int)GameController.getFinalScore())
 			{
 				DataController.instance.highscoreForTimeAttack = (int)GameController.getFinalScore();
-				flag = true;
+				isNewHighScore = true;
 			}
 		}
 		this.unlockAchievements();
-		if (flag)
+		if (isNewHighScore)
 		{
 			base.StartCoroutine(this.highScoreAnimation());
 		}
@@ -147,7 +147,7 @@ public class GameOverController : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.5f);
 		SoundController.instance.playFromPool(AudioType.UI_HIGHSCORE);
-		float start = UnityEngine.Time.time;
+		float start = Time.time;
 		float duration = 0.15f;
 		float end = start + duration;
 		Vector3 startScale = Vector3.one * 4f;
@@ -157,9 +157,9 @@ public class GameOverController : MonoBehaviour
 		Quaternion startRotation = Quaternion.Euler(0f, 0f, 10f);
 		Quaternion endRotation = Quaternion.Euler(0f, 0f, 0f);
 		this.newHighScore.enabled = true;
-		while (UnityEngine.Time.time < end)
+		while (Time.time < end)
 		{
-			float progress = (UnityEngine.Time.time - start) / duration;
+			float progress = (Time.time - start) / duration;
 			this.newHighScore.rectTransform.localScale = Vector3.Lerp(startScale, endScale, progress);
 			this.newHighScore.rectTransform.localRotation = Quaternion.Lerp(startRotation, endRotation, progress);
 			this.newHighScore.color = Color.Lerp(startColor, endColor, progress);
@@ -173,13 +173,10 @@ public class GameOverController : MonoBehaviour
 	private void prepareValues()
 	{
 		this.scorePointsLabel.text = GameController.getFinalScore().ToString("N0");
-		object[] distanceArgs = new object[] { GameController.getFinalDistance().ToString("0.0") };
-		this.distancePointsLabel.text = string.Format("{0} KM", distanceArgs);
+		this.distancePointsLabel.text = string.Format("{0} KM", GameController.getFinalDistance().ToString("0.0"));
 		this.nearpassPointsLabel.text = GameController.getFinalNearPass().ToString("0");
-		object[] finalHighSpeed = new object[] { GameController.getFinalHighSpeed(), ScriptLocalization.seconds };
-		this.highspeedPointsLabel.text = string.Format("{0} {1}", finalHighSpeed);
-		object[] finalWrongLane = new object[] { GameController.getFinalWrongLane(), ScriptLocalization.seconds };
-		this.wronglanePointsLabel.text = string.Format("{0} {1}", finalWrongLane);
+		this.highspeedPointsLabel.text = string.Format("{0} {1}", GameController.getFinalHighSpeed(), ScriptLocalization.seconds);
+		this.wronglanePointsLabel.text = string.Format("{0} {1}", GameController.getFinalWrongLane(), ScriptLocalization.seconds);
 		this.scoreCoinsLabel.text = string.Empty;
 		this.distanceCoinsLabel.text = string.Empty;
 		this.nearpassCoinsLabel.text = string.Empty;
