@@ -257,78 +257,78 @@ public class GameOverController : MonoBehaviour
 		{
 			return;
 		}
-		if (CarController.instance.maxGasDuration > 20f)
+		if (CarController.instance.maxGasDuration > Constants.achievementNoBrakeBronzeDuration)
 		{
 			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_GAS_20");
 		}
-		if (CarController.instance.maxGasDuration > 50f)
+		if (CarController.instance.maxGasDuration > Constants.achievementNoBrakeSilverDuration)
 		{
 			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_GAS_50");
 		}
-		if (CarController.instance.maxGasDuration > 90f)
+		if (CarController.instance.maxGasDuration > Constants.achievementNoBrakeGoldDuration)
 		{
 			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_GAS_90");
 		}
-		if (GameController.getFinalDistance() * 1000f >= 5000f)
+		if (GameController.getFinalDistance() * 1000f >= Constants.achievementAroundTheWorldBronzeMetres)
 		{
 			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_DISTANCE_5000");
 		}
-		if (GameController.getFinalDistance() * 1000f >= 15000f)
+		if (GameController.getFinalDistance() * 1000f >= Constants.achievementAroundTheWorldSilverMetres)
 		{
 			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_DISTANCE_15000");
 		}
-		if (GameController.getFinalDistance() * 1000f >= 20000f)
+		if (GameController.getFinalDistance() * 1000f >= Constants.achievementAroundTheWorldGoldMetres)
 		{
 			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_DISTANCE_20000");
 		}
-		if (GameController.getFinalScore() >= 10000f)
+		if (GameController.getFinalScore() >= Constants.achievementTheChampionBronzeScore)
 		{
 			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_SCORE_10000");
 		}
-		if (GameController.getFinalScore() >= 50000f)
+		if (GameController.getFinalScore() >= Constants.achievementTheChampionSilverScore)
 		{
 			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_SCORE_50000");
 		}
-		if (GameController.getFinalScore() >= 100000f)
+		if (GameController.getFinalScore() >= Constants.achievementTheChampionGoldScore)
 		{
 			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_SCORE_100000");
 		}
-		if (GameController.maxScoreMultiplier >= 10)
+		if (GameController.maxScoreMultiplier >= Constants.achievementOnFireBronzeCount)
 		{
 			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_MULTIPLIER_10");
 		}
-		if (GameController.maxScoreMultiplier >= 30)
+		if (GameController.maxScoreMultiplier >= Constants.achievementOnFireSilverCount)
 		{
 			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_MULTIPLIER_30");
 		}
-		if (GameController.maxScoreMultiplier >= 50)
+		if (GameController.maxScoreMultiplier >= Constants.achievementOnFireGoldCount)
 		{
 			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_MULTIPLIER_50");
 		}
 		if (ApplicationController.gameType == GameType.TIME_ATTACK)
 		{
-			if (GameController.timeAttackTotalDuration >= 120f)
+			if (GameController.timeAttackTotalDuration >= Constants.achievementCoffeeBreakBronzeDuration)
 			{
 				Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_TIME_ATTACK_120");
 			}
-			if (GameController.timeAttackTotalDuration >= 300f)
+			if (GameController.timeAttackTotalDuration >= Constants.achievementCoffeeBreakSilverDuration)
 			{
 				Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_TIME_ATTACK_300");
 			}
-			if (GameController.timeAttackTotalDuration >= 600f)
+			if (GameController.timeAttackTotalDuration >= Constants.achievementCoffeeBreakGoldDuration)
 			{
 				Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_TIME_ATTACK_600");
 			}
 		}
-		if (GameController.getFinalNearPass() >= 30)
+		if (GameController.getFinalNearPass() >= Constants.achievementUndeathBronzeCount)
 		{
 			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_NEAR_PASS_30");
 		}
-		if (GameController.getFinalNearPass() >= 80)
+		if (GameController.getFinalNearPass() >= Constants.achievementUndeathSilverCount)
 		{
 			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_NEAR_PASS_80");
 		}
-		if (GameController.getFinalNearPass() >= 150)
+		if (GameController.getFinalNearPass() >= Constants.achievementUndeathGoldCount)
 		{
 			Achievements.prepareAchievementForUnlock("ACHIEVEMENT_ID_NEAR_PASS_150");
 		}
