@@ -79,46 +79,35 @@ public class LevelController : MonoBehaviour
 	{
 		for (int i = 0; i < tileTypes.Length; i++)
 		{
-			int num = tileTypes[i];
-			int num2 = Random.Range(i, tileTypes.Length);
-			tileTypes[i] = tileTypes[num2];
-			tileTypes[num2] = num;
+			int tileType = tileTypes[i];
+			int swapIndex = Random.Range(i, tileTypes.Length);
+			tileTypes[i] = tileTypes[swapIndex];
+			tileTypes[swapIndex] = tileType;
 		}
-		int[] array = tileTypes;
-		foreach (int num3 in array)
+		foreach (int tileType in tileTypes)
 		{
 			foreach (LevelTile usableTile in usableTiles)
 			{
-				if (usableTile.tileType == num3)
+				if (usableTile.tileType == tileType)
 				{
 					return usableTile;
 				}
 			}
 		}
-		List<LevelTile>.Enumerator enumerator2 = activeTiles.GetEnumerator();
-		try
+		foreach (LevelTile activeTile in activeTiles)
 		{
-			while (enumerator2.MoveNext())
+			foreach (int tileType in tileTypes)
 			{
-				LevelTile current = enumerator2.Current;
-				array = tileTypes;
-				foreach (int num4 in array)
+				if (activeTile.tileType != tileType)
 				{
-					if (current.tileType != num4)
-					{
-						continue;
-					}
-					GameObject gameObject = Object.Instantiate(current.gameObject);
-					gameObject.name = current.name;
-					gameObject.transform.SetParent(base.transform, worldPositionStays: false);
-					usableTiles.Add(gameObject.GetComponent<LevelTile>());
-					return gameObject.GetComponent<LevelTile>();
+					continue;
 				}
+				GameObject tileCopy = Object.Instantiate(activeTile.gameObject);
+				tileCopy.name = activeTile.name;
+				tileCopy.transform.SetParent(base.transform, worldPositionStays: false);
+				usableTiles.Add(tileCopy.GetComponent<LevelTile>());
+				return tileCopy.GetComponent<LevelTile>();
 			}
-		}
-		finally
-		{
-			enumerator2.Dispose();
 		}
 		return null;
 	}
@@ -132,46 +121,37 @@ public class LevelController : MonoBehaviour
 				return usableTile;
 			}
 		}
-		List<LevelTile>.Enumerator enumerator2 = activeTiles.GetEnumerator();
-		try
+		foreach (LevelTile activeTile in activeTiles)
 		{
-			while (enumerator2.MoveNext())
+			if (activeTile.tileType == tileType)
 			{
-				LevelTile current = enumerator2.Current;
-				if (current.tileType == tileType)
-				{
-					GameObject gameObject = Object.Instantiate(current.gameObject);
-					gameObject.name = current.name;
-					gameObject.transform.SetParent(base.transform, worldPositionStays: false);
-					usableTiles.Add(gameObject.GetComponent<LevelTile>());
-					return gameObject.GetComponent<LevelTile>();
-				}
+				GameObject tileCopy = Object.Instantiate(activeTile.gameObject);
+				tileCopy.name = activeTile.name;
+				tileCopy.transform.SetParent(base.transform, worldPositionStays: false);
+				usableTiles.Add(tileCopy.GetComponent<LevelTile>());
+				return tileCopy.GetComponent<LevelTile>();
 			}
-		}
-		finally
-		{
-			enumerator2.Dispose();
 		}
 		return null;
 	}
 
 	private void prepareNewTile()
 	{
-		float num = 0f;
+		float tileZ = 0f;
 		LevelTile levelTile = getNextTile();
 		currentRepeatCount++;
 		usableTiles.Remove(levelTile);
 		if (activeTiles.Count > 0)
 		{
-			num = activeTiles[activeTiles.Count - 1].tileLength + currentZEnd;
+			tileZ = activeTiles[activeTiles.Count - 1].tileLength + currentZEnd;
 		}
 		else
 		{
-			num = -20f;
+			tileZ = -20f;
 		}
-		currentZEnd = num;
+		currentZEnd = tileZ;
 		activeTiles.Add(levelTile);
-		levelTile.transform.position = new Vector3(0f, -0.01f, num);
+		levelTile.transform.position = new Vector3(0f, -0.01f, tileZ);
 	}
 
 	public void resetLevel()
@@ -194,51 +174,33 @@ public class LevelController : MonoBehaviour
 		if (lightmapTexture != null)
 		{
 			base.gameObject.AddComponent<LightProbeGroup>();
-			LightmapData[] array = new LightmapData[1];
-			array[0] = new LightmapData();
-			array[0].lightmapFar = lightmapTexture;
+			LightmapData[] lightmaps = new LightmapData[1];
+			lightmaps[0] = new LightmapData();
+			lightmaps[0].lightmapFar = lightmapTexture;
 			LightmapSettings.lightProbes = lightprobes;
 			LightmapSettings.lightmapsMode = LightmapsMode.NonDirectional;
-			LightmapSettings.lightmaps = array;
+			LightmapSettings.lightmaps = lightmaps;
 		}
 		_carTransform = CarController.instance.transform;
-		List<LevelTile> list = new List<LevelTile>();
-		foreach (LevelTile componentsInChild in GetComponentsInChildren<LevelTile>())
+		List<LevelTile> tileCopies = new List<LevelTile>();
+		foreach (LevelTile childTile in GetComponentsInChildren<LevelTile>())
 		{
-			usableTiles.Add(componentsInChild);
+			usableTiles.Add(childTile);
 		}
-		List<LevelTile>.Enumerator enumerator = usableTiles.GetEnumerator();
-		try
+		foreach (LevelTile usableTile in usableTiles)
 		{
-			while (enumerator.MoveNext())
+			for (int j = 0; j < Mathf.Max(usableTile.maxRepeat, 2); j++)
 			{
-				LevelTile current = enumerator.Current;
-				for (int j = 0; j < Mathf.Max(current.maxRepeat, 2); j++)
-				{
-					GameObject gameObject = Object.Instantiate(current.gameObject);
-					gameObject.name = current.name;
-					gameObject.transform.SetParent(base.transform, worldPositionStays: false);
-					list.Add(gameObject.GetComponent<LevelTile>());
-					Debug.Log("obj2NGUI_pos=" + gameObject.transform.localPosition);
-				}
+				GameObject tileCopy = Object.Instantiate(usableTile.gameObject);
+				tileCopy.name = usableTile.name;
+				tileCopy.transform.SetParent(base.transform, worldPositionStays: false);
+				tileCopies.Add(tileCopy.GetComponent<LevelTile>());
+				Debug.Log("obj2NGUI_pos=" + tileCopy.transform.localPosition);
 			}
 		}
-		finally
+		foreach (LevelTile tileCopy in tileCopies)
 		{
-			enumerator.Dispose();
-		}
-		List<LevelTile>.Enumerator enumerator2 = list.GetEnumerator();
-		try
-		{
-			while (enumerator2.MoveNext())
-			{
-				LevelTile current2 = enumerator2.Current;
-				usableTiles.Add(current2);
-			}
-		}
-		finally
-		{
-			enumerator2.Dispose();
+			usableTiles.Add(tileCopy);
 		}
 		resetLevel();
 	}
