@@ -88,10 +88,8 @@ public class LevelMenuController : MonoBehaviour
 
 	public LevelData levelFromID(string levelID)
 	{
-		LevelData[] array = this.levels;
-		for (int i = 0; i < array.Length; i++)
+		foreach (LevelData levelData in this.levels)
 		{
-			LevelData levelData = array[i];
 			if (levelData.id == levelID)
 			{
 				return levelData;
@@ -120,10 +118,8 @@ public class LevelMenuController : MonoBehaviour
 
 	private void updateLevelPreviews()
 	{
-		LevelData[] array = this.levels;
-		for (int i = 0; i < array.Length; i++)
+		foreach (LevelData levelData in this.levels)
 		{
-			LevelData levelData = array[i];
 			levelData.titlename.text = levelData.Name[1];
 			levelData.BG.overrideSprite = levelData.Background[1];
 			if (!levelData.id.Equals("snow"))
