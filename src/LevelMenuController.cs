@@ -104,7 +104,7 @@ public class LevelMenuController : MonoBehaviour
 		{
 			level.isUnlocked |= DataController.instance.isLevelUnlocked(level.id);
 		}
-		this.initCli();
+		this.initClimate();
 		this.resetLevelPanel();
 		for (int i = 1; i < 4; i++)
 		{
@@ -173,8 +173,8 @@ public class LevelMenuController : MonoBehaviour
 
 	public void ClimateClick(int climate)
 	{
-		Setcc(climate);
-		setCli();
+		SetClimate(climate);
+		hideClimateChoices();
 		if (climate == 0)
 		{
 			containerGO.transform.Find("weather/sun/choose").gameObject.SetActive(true);
@@ -192,19 +192,19 @@ public class LevelMenuController : MonoBehaviour
 		}
 	}
 
-	private void setCli()
+	private void hideClimateChoices()
 	{
 		containerGO.transform.Find("weather/sun/choose").gameObject.SetActive(false);
 		containerGO.transform.Find("weather/rain/choose").gameObject.SetActive(false);
 		containerGO.transform.Find("weather/snow/choose").gameObject.SetActive(false);
 	}
 
-	private void Setcc(int climate)
+	private void SetClimate(int climate)
 	{
 		PlayerPrefs.SetInt("GAMECLIMATE", climate);
 	}
 
-	private void initCli()
+	private void initClimate()
 	{
 		if (!PlayerPrefs.HasKey("GAMECLIMATE"))
 		{
