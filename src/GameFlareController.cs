@@ -42,13 +42,8 @@ public class GameFlareController : MonoBehaviour
 			}
 			Vector3 toCamera = Camera.main.transform.position - this.flares[i].container.position;
 			this.flares[i].flare.position = this.flares[i].container.position + toCamera.normalized * 0.45f;
-			Transform flare = this.flares[i].flare;
-			Vector3 eulerAngles = Camera.main.transform.eulerAngles;
-			float x = eulerAngles.x;
-			Vector3 eulerAnglesForY = Camera.main.transform.eulerAngles;
-			float y = eulerAnglesForY.y;
-			Vector3 eulerAnglesForZ = Camera.main.transform.eulerAngles;
-			flare.eulerAngles = new Vector3(x, y, -eulerAnglesForZ.z);
+			Vector3 cameraAngles = Camera.main.transform.eulerAngles;
+			this.flares[i].flare.eulerAngles = new Vector3(cameraAngles.x, cameraAngles.y, -cameraAngles.z);
 		}
 	}
 }

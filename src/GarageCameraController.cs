@@ -154,15 +154,14 @@ public class GarageCameraController : MonoBehaviour
 				if (Input.touchCount == 0 && Input.GetMouseButton(0))
 				{
 					Vector3 mouseDelta = Input.mousePosition - this.lastMousePos;
-					this.cursorVelocity.x = this.cursorVelocity.x + mouseDelta.x * this.cursorSpeed.x * 0.2f;
-					this.cursorVelocity.y = this.cursorVelocity.y - mouseDelta.y * this.cursorSpeed.y * 0.2f;
+					this.cursorVelocity.x += mouseDelta.x * this.cursorSpeed.x * 0.2f;
+					this.cursorVelocity.y -= mouseDelta.y * this.cursorSpeed.y * 0.2f;
 				}
 				if (Input.touchCount == 1)
 				{
-					Vector2 deltaPosition = Input.GetTouch(0).deltaPosition;
-					this.cursorVelocity.x = this.cursorVelocity.x + deltaPosition.x * this.cursorSpeed.x * 0.2f;
 					Vector2 touchDelta = Input.GetTouch(0).deltaPosition;
-					this.cursorVelocity.y = this.cursorVelocity.y - touchDelta.y * this.cursorSpeed.y * 0.2f;
+					this.cursorVelocity.x += touchDelta.x * this.cursorSpeed.x * 0.2f;
+					this.cursorVelocity.y -= touchDelta.y * this.cursorSpeed.y * 0.2f;
 				}
 				if (Input.touchCount != 2)
 				{
