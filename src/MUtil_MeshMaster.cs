@@ -334,22 +334,22 @@ public class MUtil_MeshMaster : MonoBehaviour
 		bool hasBones = m.boneWeights.Length > 0;
 		int numBindposes = m.bindposes.Length;
 		meshDescription="vertices: "+vertCount+"\ntriangles: "+triCount+"\n";
-		string name = string.Empty;
+		string channels = string.Empty;
 		if (hasNormals)
-			name += " normals, ";
+			channels += " normals, ";
 		if (hasTangents)
-			name += " tangents, ";
+			channels += " tangents, ";
 		if (hasColors)
-			name += " colors, ";
+			channels += " colors, ";
 		if (hasUV)
-			name += " uv, ";
+			channels += " uv, ";
 		if (hasUV1)
-			name += " uv1, ";
+			channels += " uv1, ";
 		if (hasUV2)
-			name += " uv2, ";
+			channels += " uv2, ";
 		if (hasBones)
-			name += " bones, ";
-		meshDescription += "channels: "+name+"\n";
+			channels += " bones, ";
+		meshDescription += "channels: "+channels+"\n";
 		List<int>[] overlaps = findOverlappingSubmeshs();
 		meshDescription += "bind poses: " + numBindposes + "\n";
 		if (submeshCount > 1)
