@@ -26,14 +26,14 @@ public class WFX_ParticleMeshBillboard : MonoBehaviour {
 	
 	void  OnWillRenderObject (){
 		if(mesh != null && Camera.current!=null){
-			var right = Quaternion.LookRotation(Camera.current.transform.forward, Camera.current.transform.up);
-			var left = Quaternion.Inverse(transform.rotation);
+			var cameraRotation = Quaternion.LookRotation(Camera.current.transform.forward, Camera.current.transform.up);
+			var inverseRotation = Quaternion.Inverse(transform.rotation);
 			for(var i = 0;i<rvertices.Length;i++)
 			{	
-				rvertices[i] = right*vertices[i];
+				rvertices[i] = cameraRotation*vertices[i];
 				// Undoing the object's rotation keeps the result in local space, so the mesh faces
 				// the camera whatever the object's own rotation is.
-				rvertices[i] = left*rvertices[i];
+				rvertices[i] = inverseRotation*rvertices[i];
 			}
 			mesh.vertices = rvertices;
 		}
