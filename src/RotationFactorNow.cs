@@ -21,7 +21,6 @@ public class RotationFactorNow : MonoBehaviour {
 				Obj.transform.eulerAngles=new Vector3(Obj.transform.eulerAngles.x,Obj.transform.eulerAngles.y,nowCurve.Evaluate(NowNum/roFactor)*AllFactor);
 			}
 			else if(direct==DirRATATION.AnglesX){
-				// The Angles option writes the X angle.
 				Obj.transform.eulerAngles=new Vector3(nowCurve.Evaluate(NowNum/roFactor)*AllFactor,Obj.transform.eulerAngles.y,Obj.transform.eulerAngles.z);
 			}
 			else if(direct==DirRATATION.AnglesY){
